@@ -55,7 +55,7 @@ public class CardController : MonoBehaviour {
 	/// </summary>
 	public void setCard(int questionCode)
 	{
-		if (LanguageSwitcher.currentLang != LanguageSwitcher.LANG.EN && questionCode < 2000000) {
+		if (LanguageSwitcher.currentLang != LanguageSwitcher.TextLanguage.ENGLISH && questionCode < 2000000) {
 			questionCode += 1000000;
 		}
 

@@ -94,7 +94,7 @@ public class EventsManager : MonoBehaviour {
 				// The spoken clip follows the current language: ENG plays notbad, every other
 				// language plays niezle. The pending flag is cleared only when a clip actually
 				// starts, so a clip already playing delays the next one instead of dropping it.
-				if(LanguageSwitcher.currentLang == Lang.ENG) {
+				if(LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.ENGLISH) {
 					if(!notbad.isPlaying) {
 						notbad.Play();
 						playNotBadPrev = false;

@@ -210,7 +210,7 @@ public class GameStatesManager : MonoBehaviour {
 
         string adUnitId = "BANNER_AD_UNIT_ID";
         
-        if(PlayerManager.instance !=null && PlayerManager.instance.isPremium == PlayerIsPremium.FALSE)
+        if(PlayerManager.instance !=null && PlayerManager.instance.isPremium == Premium.Free)
         {
 
             if(PlayerManager.instance.disableBannerAds){
@@ -240,7 +240,7 @@ public class GameStatesManager : MonoBehaviour {
     /// </summary>
     public void showBannerAd(){
     	
-    	if(PlayerManager.instance.isPremium == PlayerIsPremium.FALSE){    	
+    	if(PlayerManager.instance.isPremium == Premium.Free){    	
 	   		if (adMobBannerView != null)
 			{
 				adMobBannerView.Show();
@@ -258,7 +258,7 @@ public class GameStatesManager : MonoBehaviour {
     /// </summary>
     public void destroyBannerAd(){
 	    
-	    if(PlayerManager.instance.isPremium == PlayerIsPremium.FALSE){		    
+	    if(PlayerManager.instance.isPremium == Premium.Free){		    
 	    	if (adMobBannerView != null)
 			{
 				adMobBannerView.Destroy();
@@ -510,7 +510,7 @@ public class GameStatesManager : MonoBehaviour {
 	private void variablesSetForEveryReload (){
 		instance = this;
 
-		if(PlayerManager.instance.isPremium == PlayerIsPremium.FALSE){
+		if(PlayerManager.instance.isPremium == Premium.Free){
 			RequestBanner();
 		}
 		
@@ -1952,7 +1952,7 @@ public class GameStatesManager : MonoBehaviour {
 				case 0:
 					if (playerA.startVideoAdForBonusReward)
 					{
-						if (PlayerManager.instance.isPremium == PlayerIsPremium.FALSE)
+						if (PlayerManager.instance.isPremium == Premium.Free)
 						{
 							this.rewardedAd.GetComponent<Animator>().SetInteger("OnOff", 1);
 							animationState = 1;
@@ -1983,7 +1983,7 @@ public class GameStatesManager : MonoBehaviour {
 				case 3:
 
 
-					if (PlayerManager.instance.isPremium == PlayerIsPremium.FALSE)
+					if (PlayerManager.instance.isPremium == Premium.Free)
 					{
 
 						if (Advertisement.IsReady("rewardedVideo"))
@@ -3635,7 +3635,7 @@ public class GameStatesManager : MonoBehaviour {
 																	
 																	(int)playerA.gameSession.currentSessionStatistics.totalRemainingTime, 
 																	(int)playerA.gameSession.currentSessionStatistics.totalRemainingTime * 5,
-																	playerA.gameSession.currentSessionStatistics.totalTimeForAnswering, 
+																	(int)playerA.gameSession.currentSessionStatistics.totalTimeForAnswering, 
 																	
 																	playerA.gameSession.currentSessionStatistics.extraBonus,
 																	playerA.gameSession.currentSessionStatistics.luckBonus,
@@ -3834,7 +3834,7 @@ public class GameStatesManager : MonoBehaviour {
 				
 				break;
 			case -1:
-				if (PlayerManager.instance.isPremium == PlayerIsPremium.FALSE)
+				if (PlayerManager.instance.isPremium == Premium.Free)
 				{
 					if(interstitial.IsLoaded()) {
 					    interstitial.Show();

@@ -19,7 +19,7 @@ public class RewardedAdController : MonoBehaviour {
         {
             if ((int)PlayerManager.instance.isPremium == 0)
             {
-                if (LanguageSwitcher.currentLang == Language.POLISH)
+                if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)
                 {
                     rewardedAdText.text = "Czy chcesz obejrzeć reklamę,\nby otrzymać losowy bonus?";
                 }
@@ -30,7 +30,7 @@ public class RewardedAdController : MonoBehaviour {
             }
             else
             {
-                if (LanguageSwitcher.currentLang == Language.POLISH)
+                if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)
                 {
                     rewardedAdText.text = "Czy chcesz\notrzymać losowy bonus?";
                 }

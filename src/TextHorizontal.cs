@@ -173,7 +173,7 @@ public class TextHorizontal : MonoBehaviour {
 
     public void setText(BonusType bonusType)
     {
-        if (LanguageSwitcher.currentLang == LanguageSwitcher.Languages.POLISH)
+        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)
         {
             switch (bonusType)
             {
@@ -206,7 +206,7 @@ public class TextHorizontal : MonoBehaviour {
     /// </summary>
     public void setText(int difficulty)
     {
-        if (LanguageSwitcher.currentLang == LanguageSwitcher.Languages.POLISH)
+        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)
         {
             switch (difficulty)
             {

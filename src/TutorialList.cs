@@ -22,7 +22,7 @@ public class TutorialList : MonoBehaviour {
         }
     }
 	public void TutorialOpenList() {
-        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.PL)//jezeli liste wyswietlamy po polsku
+        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)//jezeli liste wyswietlamy po polsku
         {
 			// title and the title arrays must be at least as long as helpPages. Any other language
 			// leaves the titles unchanged.
@@ -45,7 +45,7 @@ public class TutorialList : MonoBehaviour {
 	public void TutorialOpenPage(int tutorial){//co kazdorazowe wejscie na tutblok
         tutorialPage = tutorial;
 		helpPage.text = helpPages [tutorialPage];
-        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.PL)
+        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)
         {
 			helpTitle.text = helpTitlesPolish [tutorialPage];
 			tutorialText.text = tutorialTextsPolish [tutorialPage];
@@ -61,7 +61,7 @@ public class TutorialList : MonoBehaviour {
 		// DivideByZeroException.
 		tutorialPage = ((tutorialPage + 1) % helpPages.Length ); 
 		helpPage.text = helpPages [tutorialPage];
-        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.PL)
+        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)
         {
 			helpTitle.text = helpTitlesPolish [tutorialPage];
 			tutorialText.text = tutorialTextsPolish [tutorialPage];
@@ -80,7 +80,7 @@ public class TutorialList : MonoBehaviour {
 				tutorialPage = helpPages.Length - 1;
 			}
 			helpPage.text = helpPages [tutorialPage];
-        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.PL)
+        if (LanguageSwitcher.currentLang == LanguageSwitcher.TextLanguage.POLISH)
         {
 			helpTitle.text = helpTitlesPolish [tutorialPage];
 			tutorialText.text = tutorialTextsPolish [tutorialPage];

@@ -79,7 +79,7 @@ public class MainMenuController : MonoBehaviour
             return;
         delayTimer = 0.2f;
 
-        if (PlayerManager.instance.isPremium == PlayerManager.Premium.FALSE)
+        if (PlayerManager.instance.isPremium == Premium.Free)
         {
             premiumWindow.SetActive(true);
             return;
