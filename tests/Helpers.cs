@@ -20,7 +20,20 @@ public abstract class EngineTest : IDisposable
 		Environment.SetEnvironmentVariable("QUIZ_SAVE_DIR", SaveDir);
 		Engine.Reset();
 		PlayerManager.savepath = SaveDir;
+		UserAccountManager.loggedUserA = UserAccountManager.loggedUserB = null;
+		MainMenuController.cameBackFromGame = 0;
+		BackButtonInvokerAndroid.currentScriptInstance = null;
+		LanguageSwitcher.currentLang = LanguageSwitcher.TextLanguage.POLISH;
 	}
+
+	/// <summary>Starts the program as the example does, with the arguments given, and clicks Start.</summary>
+	protected static void Launch(params string[] args)
+	{
+		Host.Start(args);
+		Assert.Equal("ok", Host.Do("click Start"));
+	}
+
+	protected static string Screen() { return Host.Show(); }
 
 	public virtual void Dispose()
 	{
