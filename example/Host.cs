@@ -10,10 +10,21 @@ using UnityEngine.UI;
 
 public static class Host
 {
-	/// <summary>Frames that run after each action, as after a touch (a quarter of a second).</summary>
-	public const int FramesPerAction = 5;
+	/// <summary>Frames that run after each action, as after a touch (half a second).</summary>
+	public const int FramesPerAction = 10;
 
-	static readonly string[] slidingPanels = { "Settings", "StatisticsMenu", "Profiles", "NewProfile", "PlayMenu" };
+	/// <summary>Panels that their Animator slides in (OptionsOn, PlayOn) and out (OptionsOff).</summary>
+	static readonly string[] slidingPanels = { "Settings", "StatisticsMenu", "Profiles", "NewProfile", "PlayMenu", "PauseMenu" };
+
+	/// <summary>Objects that their Animator shows while an integer parameter is 1.</summary>
+	static readonly Dictionary<string, string> shownByParameter = Enum.GetNames(typeof(StatementType)).ToDictionary(n => n, n => "OnOff");
+
+	static Host()
+	{
+		shownByParameter["BonusOffer"] = "OnOff";
+		shownByParameter["Summary"] = "Summary";
+		foreach (string n in new[] { "mergeBonusLeft", "mergeBonusMiddle", "mergeBonusRight" }) shownByParameter[n] = "OnOff";
+	}
 
 	public static void Start(string[] args)
 	{
@@ -23,6 +34,7 @@ public static class Host
 		Engine.Reset();
 		Engine.RegisterScene(0, MenuScene.BuildLoading);
 		Engine.RegisterScene(1, MenuScene.BuildMenu);
+		Engine.RegisterScene(2, GameScene.Build);
 		Engine.LoadScene(0);
 		Engine.RunFrames(FramesPerAction);
 	}
@@ -88,9 +100,12 @@ public static class Host
 	public static bool OnScreen(GameObject g)
 	{
 		if (g == null || !g.activeInHierarchy) return false;
+		CardController card = g.GetComponentInParent<CardController>();
+		if (card != null && g.name.StartsWith("Answer") && !card.cardQA.activeSelf) return false;
 		for (Transform t = g.transform; t != null; t = t.parent)
 		{
 			if (slidingPanels.Contains(t.name) && !SlidIn(t.gameObject)) return false;
+			if (shownByParameter.ContainsKey(t.name) && t.GetComponent<Animator>() != null && t.GetComponent<Animator>().GetInteger(shownByParameter[t.name]) != 1) return false;
 			if (t.name == "Main" && slidingPanels.Any(n => SlidIn(Kit.Find(n)))) return false;
 		}
 		return true;
@@ -114,7 +129,10 @@ public static class Host
 		List<string> lines = new List<string>();
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (t.enabled && t.color.a > 0.05f && !string.IsNullOrEmpty(t.text) && OnScreen(t.gameObject))
-				lines.Add(t.name + ": " + t.text.Replace("\n", " / "));
+			{
+				CardController card = t.GetComponentInParent<CardController>();
+				lines.Add((card != null ? card.name + "/" : "") + t.name + ": " + t.text.Replace("\n", " / "));
+			}
 		lines.Add("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable && OnScreen(b.gameObject)).Select(b => b.name)));
 		lines.Add("toggles: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Toggle>().Where(b => OnScreen(b.gameObject)).Select(b => b.name + (b.isOn ? "(on)" : ""))));
 		return string.Join("\n", lines);

@@ -54,7 +54,7 @@ public static class Kit
 	/// <summary>
 	/// Gives every still-empty engine-typed public field of the game's components a child object
 	/// named after the field (a GameObject field gets an inactive one with an Animator, as the
-	/// scene's pop-ups and panels start hidden).
+	/// scene's pop-ups and panels start hidden; a Text gets an Animator too).
 	/// </summary>
 	public static void Fill(GameObject root)
 	{
@@ -73,7 +73,11 @@ public static class Kit
 				else if (f.FieldType == typeof(Transform) || f.FieldType == typeof(RectTransform))
 					f.SetValue(b, Obj(f.Name, b.gameObject).transform);
 				else
-					f.SetValue(b, Obj(f.Name, b.gameObject).AddComponent(f.FieldType));
+				{
+					GameObject g = Obj(f.Name, b.gameObject);
+					f.SetValue(b, g.AddComponent(f.FieldType));
+					if (f.FieldType == typeof(Text)) g.AddComponent<Animator>();
+				}
 			}
 		}
 	}

@@ -182,6 +182,7 @@ public static class MenuScene
 		prefab.gameObject.AddComponent<ProfileButtonController>();
 		Kit.Label("Nick", prefab.gameObject);
 		profiles.profileButtonPrefab = prefab.gameObject;
+		Engine.MakePrefab(prefab.gameObject);
 		Kit.Btn("NewProfileButton", profiles.profiles, profiles.onNewProfileButtonClick);
 		Kit.Btn("Delete", profiles.profiles, profiles.onProfileDeleteClick);
 		profiles.areYouSurePupUp = Kit.Obj("AreYouSure", profiles.profiles, false);

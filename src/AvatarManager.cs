@@ -740,19 +740,19 @@ public class AvatarManager : MonoBehaviour {
   }
 
   /// <summary>
-  /// Restores the saved current* indices. The lock state is recomputed before the visuals are
+  /// Restores the logged profile's saved look. The lock state is recomputed before the visuals are
   /// reapplied. isAvatarFree and isCardReverseFree already reflect the restored indices because the
   /// fields are assigned first.
   /// </summary>
   public void CancelCuztomization() {
-    colorChosen = currentAvatarColor;
-    avatarChosen = currentAvatar;
+    colorChosen = UserAccountManager.loggedUserA.avatarColorIndex;
+    avatarChosen = UserAccountManager.loggedUserA.avatarSpriteIndex;
 
-    gender = currentGender;
+    gender = UserAccountManager.loggedUserA.gender;
 
-    cardChosen = currentCardBack;
+    cardChosen = UserAccountManager.loggedUserA.cardBannerIndex;
 
-    backgroundChosen = currentTableColor;
+    backgroundChosen = UserAccountManager.loggedUserA.backgroundColorIndex;
 
     showAcceptOrBuyPremiumButton();
 

@@ -155,7 +155,7 @@ public class EventsManager : MonoBehaviour {
 						gameStatesManager.animationState = 3;
 					}		
 				}
-				else if(gameStatesManager.currentGameState == GameState.Initialization) {
+				else if(gameStatesManager.currentGameState == GameState.CheckForNetwork) {
 					gameStatesManager.animationState += 1;
 				}
 				else if(gameStatesManager.currentGameState == GameState.GameEndAd) {
@@ -180,7 +180,7 @@ public class EventsManager : MonoBehaviour {
 							gameStatesManager.animationState = 3;
 						}		
 					}
-					else if(gameStatesManager.currentGameState == GameState.Initialization) {
+					else if(gameStatesManager.currentGameState == GameState.CheckForNetwork) {
 						gameStatesManager.animationState += 1;
 					}		
 				}
@@ -202,7 +202,7 @@ public class EventsManager : MonoBehaviour {
 							gameStatesManager.animationState = 3;
 						}		
 					}
-					else if(gameStatesManager.currentGameState == GameState.Initialization) {
+					else if(gameStatesManager.currentGameState == GameState.CheckForNetwork) {
 						gameStatesManager.animationState += 1;
 					}	
 					else if(gameStatesManager.currentGameState == GameState.GameEndAd) {

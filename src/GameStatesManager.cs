@@ -4362,19 +4362,12 @@ public class GameStatesManager : MonoBehaviour {
 		
 		QAContainer.Shuffle<BonusType>(bonusTypes);
 		
-		// Tries the shuffled types in order and stops at the first one the player does not already
-		// hold. Luck is never given here. If all six are held, the last addBonus call removes that
-		// one instead.
-		if (!this.addBonus(bonusTypes[0])) {
-			if (!this.addBonus(bonusTypes[1])) {
-				if (!this.addBonus(bonusTypes[2])) {
-					if (!this.addBonus(bonusTypes[3])) {
-						if (!this.addBonus(bonusTypes[4])) {
-							this.addBonus(bonusTypes[5]);
-						}
-					}
-				}
-			}
+		// Gives the first shuffled type the player does not already hold, and takes none away.
+		// Luck is never given here. If all six are held, nothing is given.
+		BonusController[] held = this.playerABonuses.GetComponentsInChildren<BonusController>(true);
+		bonusTypes.RemoveAll(type => Array.Exists(held, bonus => bonus.type == type && bonus.count > 0));
+		if (bonusTypes.Count > 0) {
+			this.addBonus(bonusTypes[0]);
 		}
 	}
 	

@@ -37,7 +37,26 @@ namespace UnityEngine
 		class Invocation { public MonoBehaviour target; public string method; public float at; public float repeat; }
 
 		public static void RegisterScene(int buildIndex, Action builder) { scenes[buildIndex] = builder; }
-		public static void RegisterAsset(string path, Object asset) { assets[path] = asset; }
+		/// <summary>
+		/// An asset that Resources.Load finds by path. A GameObject becomes a prefab: it leaves the
+		/// scene, runs nothing, and is active, so its clones are.
+		/// </summary>
+		public static void RegisterAsset(string path, Object asset)
+		{
+			assets[path] = asset;
+			if (asset is GameObject) MakePrefab((GameObject)asset);
+		}
+
+		public static void MakePrefab(GameObject prefab)
+		{
+			foreach (Transform t in prefab.GetComponentsInChildren<Transform>(true))
+			{
+				objects.Remove(t.gameObject);
+				pending.RemoveAll(c => c.gameObject == t.gameObject);
+			}
+			prefab.keptOnLoad = false;
+			prefab.activeSelfField = true;
+		}
 		internal static Object Asset(string path) { Object o; return assets.TryGetValue(path, out o) ? o : null; }
 
 		/// <summary>Drops every object, scene, asset and the time, as at a new start of the program.</summary>
