@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 
@@ -45,4 +47,64 @@ public abstract class EngineTest : IDisposable
 	{
 		return new GameObject(name).AddComponent<T>();
 	}
+}
+
+/// <summary>Plays the game as a person does, through the example's actions.</summary>
+public abstract class GameTest : EngineTest
+{
+	/// <summary>
+	/// Plays the player's part as a person does through the example's actions: picks a card,
+	/// confirms it, answers (right when asked), goes on, until the menu is back.
+	/// </summary>
+	protected static void PlayMatch(bool answerRight = true, int maxActions = 400)
+	{
+		PlayUntil(() => Engine.ActiveScene != 2, answerRight, maxActions);
+	}
+
+	/// <summary>Plays the player's part until the condition holds.</summary>
+	protected static void PlayUntil(System.Func<bool> done, bool answerRight = true, int maxActions = 400)
+	{
+		for (int i = 0; i < maxActions && !done(); i++)
+		{
+			GameStatesManager game = GameStatesManager.instance;
+			string screen = Screen();
+			if (game == null || !game.gameObject.activeSelf) { Host.Do("wait 0.5"); continue; }
+			if (screen.Contains("BonusNo")) Host.Do("click BonusNo");
+			else if (screen.Contains("PlayCard")) Host.Do("click PlayCard");
+			else if (screen.Contains("Answer0") && game.whosTurn == PlayerSide.PlayerA && game.currentGameState == GameState.QuizBonusOrAnswerSelection)
+				Host.Do("click " + Answer(answerRight));
+			else if (screen.Contains(" Next")) Host.Do("click Next");
+			else if (screen.Contains("SummaryNext")) Host.Do("click SummaryNext");
+			else if (screen.Contains("SummaryMenu")) Host.Do("click SummaryMenu");
+			else if (game.currentGameState == GameState.CardOrBonusSelection && game.whosTurn == PlayerSide.PlayerA && game.animationState == 4)
+				Host.Do("tap " + game.playerA.gameSession.sessionLogic.cards[0].name);
+			else Host.Do("wait 0.5");
+		}
+	}
+
+	protected static string Answer(bool right)
+	{
+		GameObject card = UnityEngine.Object.FindObjectsOfType<CardController>().First(c => c.cardQA.activeInHierarchy).gameObject;
+		Button answer = card.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text.StartsWith("Right") || b.GetComponentInChildren<Text>().text.StartsWith("Dobra") ? right : !right);
+		return answer.name;
+	}
+
+	protected static void NewProfile(string name)
+	{
+		Launch();
+		Host.Do("type NickName " + name);
+		Host.Do("click NewProfileAccept");
+	}
+
+
+	/// <summary>Opens the play menu and chooses the mode, past its intro.</summary>
+	protected static void ChooseMode(string button)
+	{
+		Host.Do("click Play");
+		Host.Do("click " + button);
+		string intro = button + "IntroOK";
+		if (Screen().Contains(intro)) { Host.Do("click " + intro); Host.Do("click " + button); }
+	}
+
+	protected static GameStatesManager Game { get { return GameStatesManager.instance; } }
 }
