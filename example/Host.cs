@@ -42,7 +42,7 @@ public static class Host
 	public static void Run(TextReader input, TextWriter output)
 	{
 		string line;
-		while ((line = input.ReadLine()) != null)
+		while (!Application.QuitRequested && (line = input.ReadLine()) != null)
 		{
 			if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
 			output.WriteLine("> " + line);
@@ -118,9 +118,17 @@ public static class Host
 		return last == "OptionsOn" || last == "PlayOn" || last == "BackFromGame";
 	}
 
+	/// <summary>The object on screen of that name, else a cloned button or toggle (a profile) labelled so.</summary>
 	static GameObject Visible(string name)
 	{
-		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && OnScreen(g));
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && OnScreen(g))
+			?? UnityEngine.Object.FindObjectsOfType<Selectable>().Select(s => s.gameObject).FirstOrDefault(g => Name(g) == name && OnScreen(g));
+	}
+
+	static string Name(GameObject g)
+	{
+		Text label = g.GetComponentInChildren<Text>();
+		return g.name.EndsWith("(Clone)") && label != null ? label.text : g.name;
 	}
 
 	/// <summary>The screen: every shown text by its object's name, then the buttons and toggles.</summary>
@@ -134,7 +142,7 @@ public static class Host
 				lines.Add((card != null ? card.name + "/" : "") + t.name + ": " + t.text.Replace("\n", " / "));
 			}
 		lines.Add("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable && OnScreen(b.gameObject)).Select(b => b.name)));
-		lines.Add("toggles: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Toggle>().Where(b => OnScreen(b.gameObject)).Select(b => b.name + (b.isOn ? "(on)" : ""))));
+		lines.Add("toggles: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Toggle>().Where(b => OnScreen(b.gameObject)).Select(b => Name(b.gameObject) + (b.isOn ? "(on)" : ""))));
 		return string.Join("\n", lines);
 	}
 }

@@ -158,7 +158,11 @@ public static class MenuScene
 		foreach (string tab in new[] { "survival", "rankingGame", "exp", "highscore" })
 		{
 			GameObject parent = Kit.Obj(tab + "RankingParent", statistics.gameObject);
-			for (int i = 0; i < 3; i++) { Kit.Label("Nick" + i, parent); Kit.Label("Score" + i, parent); }
+			for (int i = 0; i < 10; i++)
+			{
+				GameObject row = Kit.Obj("GameObject (" + i + ")", parent);
+				foreach (string column in new[] { "Text_Rank (1)", "Text_Name (1)", "Text_Score (1)" }) Kit.Label(column, row);
+			}
 			typeof(StatisticsController).GetField(tab + "RankingParent").SetValue(statistics, parent);
 		}
 		Kit.Btn("SurvivalRanking", statistics.gameObject, statistics.setSurvivalRanking);
@@ -287,6 +291,10 @@ public static class MenuScene
 		buttons.locked = Kit.Btn("Locked", buttons.gameObject);
 		Kit.Btn("CustomizeCancel", panel, avatars.CancelCuztomization, () => panel.SetActive(false));
 		customize.howToUnlock = Kit.Label("HowToUnlock", panel);
+		foreach (string n in new[] { "avatar", "avatar2", "avatarBackground", "avatarBackground2", "gameBackground", "cardBanner", "cardBackView" })
+			typeof(AvatarManager).GetField(n).SetValue(avatars, Kit.Add<Image>(n, panel));
+		foreach (string n in new[] { "avatarName", "avatarColorName", "genderText", "genderText2", "backgroundName", "cardBackName" })
+			typeof(AvatarManager).GetField(n).SetValue(avatars, Kit.Label(n, panel));
 	}
 
 	static void BuildModeScreens(GameObject canvas, MainMenuController menu, PlayerManager player)
