@@ -73,14 +73,15 @@ public static class GameScene
 		game.playerABonuses = Kit.Obj("PlayerABonuses", root);
 		game.playerACardBonuses = Kit.Obj("CardBonuses", game.playerABonuses);
 		game.playerAQuizBonuses = Kit.Obj("QuizBonuses", game.playerABonuses);
-		game.playerALuckBonus = Kit.Obj("LuckBonus", game.playerABonuses);
+		game.playerALuckBonus = Kit.Obj("LuckPanel", game.playerABonuses);
 		for (int i = 0; i < BonusNames.Length; i++)
 		{
 			BonusType type = (BonusType)Enum.Parse(typeof(BonusType), BonusNames[i]);
 			GameObject panel = type == BonusType.Luck ? game.playerALuckBonus
 				: type == BonusType.FiftyFifty || type == BonusType.DoubleTime || type == BonusType.ChooseAgain ? game.playerAQuizBonuses : game.playerACardBonuses;
-			BonusController bonus = Kit.Add<BonusController>(BonusNames[i], panel);
+			BonusController bonus = Kit.Add<BonusController>(BonusNames[i] + "Bonus", panel);
 			bonus.type = type;
+			bonus.bonusMainType = panel == game.playerAQuizBonuses ? BonusController.BonusMainType.Quiz : BonusController.BonusMainType.Card;
 			bonus.transform.position = new Vector3(-450 + 150 * i, -900, -1);
 			bonus.mycamera = camera.GetComponent<Camera>();
 			bonus.gameObject.AddComponent<BonusDrag>().eventManager = events;
@@ -136,7 +137,7 @@ public static class GameScene
 
 		TextHorizontal caption = Kit.Add<TextHorizontal>("Caption", root);
 		caption.text = caption.gameObject;
-		caption.horizontalText = Kit.Label("CaptionText", caption.gameObject);
+		caption.horizontalText = caption.gameObject.AddComponent<Text>();
 		caption.canvasForValues = caption.gameObject.AddComponent<Canvas>();
 		events.horizontalText = caption.gameObject;
 

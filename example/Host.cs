@@ -136,7 +136,7 @@ public static class Host
 	{
 		List<string> lines = new List<string>();
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-			if (t.enabled && t.color.a > 0.05f && !string.IsNullOrEmpty(t.text) && OnScreen(t.gameObject))
+			if (t.enabled && t.color.a > 0.1f && !string.IsNullOrEmpty(t.text) && OnScreen(t.gameObject))
 			{
 				CardController card = t.GetComponentInParent<CardController>();
 				lines.Add((card != null ? card.name + "/" : "") + t.name + ": " + t.text.Replace("\n", " / "));

@@ -1,4 +1,5 @@
 using System.Linq;
+using Object = UnityEngine.Object;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,5 +22,113 @@ public class MatchTests : GameTest
 		Assert.Equal(1, ann.gameSession.overallStatistics.gamesPlayed);
 		Assert.Equal(1, ann.quickgamesPlayed);
 		Assert.True(ann.gameSession.overallStatistics.xpPoints > 0);
+	}
+}
+
+public class BonusTests : GameTest
+{
+	/// <summary>A quick match whose first six cards are the codes given (three for each player).</summary>
+	static void StartWithCards(params int[] codes)
+	{
+		NewProfile("Ann");
+		UserAccountManager.loggedUserA.playerCardsArray1080.InsertRange(0, codes);
+		ChooseMode("QuickGame");
+	}
+
+	static bool PlayerChoosesCard()
+	{
+		return Game.whosTurn == PlayerSide.PlayerA && Game.currentGameState == GameState.CardOrBonusSelection && Game.animationState == 4;
+	}
+
+	static bool PlayerAnswers()
+	{
+		return Game.whosTurn == PlayerSide.PlayerA && Game.currentGameState == GameState.QuizBonusOrAnswerSelection && Screen().Contains("Answer0");
+	}
+
+	static int Held(BonusType type)
+	{
+		return Game.playerABonuses.GetComponentsInChildren<BonusController>(true).Single(b => b.type == type).count;
+	}
+
+	[Fact]
+	public void TwoCardsOfAColourOrThreeOfOneGiveABonus()
+	{
+		StartWithCards(1011001, 1021001, 1131001, 1041001, 1071001, 1101001);
+		PlayUntil(() => Game.currentGameState == GameState.ReceiveBonus || PlayerChoosesCard());
+		PlayUntil(() => Game.currentGameState != GameState.ReceiveBonus);
+		Assert.Equal(1, Held(BonusType.DoubleTime));
+
+		StartWithCards(1161001, 1171001, 1181001, 1041001, 1071001, 1101001);
+		Game.addBonus(BonusType.Luck);
+		PlayUntil(() => Game.currentGameState == GameState.ReceiveBonus || PlayerChoosesCard());
+		PlayUntil(() => Game.currentGameState != GameState.ReceiveBonus);
+		Assert.Equal(1, Held(BonusType.Luck));
+		Assert.Equal(50, Game.playerA.gameSession.currentSessionStatistics.currentCardSubsession.extraMergePoints);
+	}
+
+	[Fact]
+	public void CardBonusesChangePeekChooseCategoryAndLuck()
+	{
+		StartWithCards(1011001, 1041001, 1071001, 1101001, 1131001, 1161001);
+		foreach (BonusType type in new[] { BonusType.ChangeCard, BonusType.SneakPeek, BonusType.ChooseCategory, BonusType.Luck }) Game.addBonus(type);
+		PlayUntil(PlayerChoosesCard);
+		int before = Game.playerA.gameSession.sessionLogic.cards[0].GetComponent<CardController>().questionCode;
+		Host.Do("drag ChangeCardBonus CardA0");
+		Assert.Equal(GameState.CardBonusExchangeCard, Game.currentGameState);
+		PlayUntil(PlayerChoosesCard);
+		Assert.DoesNotContain(Game.playerA.gameSession.sessionLogic.cards, c => c.GetComponent<CardController>().questionCode == before);
+		Assert.Equal(0, Held(BonusType.ChangeCard));
+
+		Host.Do("drag SneakPeekBonus CardA1");
+		Assert.Equal(GameState.CardBonusSneakPeek, Game.previousGameState == GameState.CardBonusSneakPeek ? Game.previousGameState : Game.currentGameState);
+		PlayUntil(PlayerChoosesCard);
+
+		Host.Do("drag ChooseCategoryBonus CardA2");
+		Assert.True(Game.popUpChooseCategory.activeSelf, Game.currentGameState + " " + Game.animationState + " " + Held(BonusType.ChooseCategory) + Screen());
+		string category = Screen().Split('\n').First(l => l.StartsWith("CategoryName")).Substring("CategoryName: ".Length);
+		Host.Do("click Category0");
+		PlayUntil(PlayerChoosesCard);
+		Assert.Contains(Game.playerA.gameSession.sessionLogic.cards, c => c.GetComponent<CardController>().cardCategory.GetComponent<Text>().text == category);
+
+		int correct = Game.playerA.gameSession.currentSessionStatistics.correctAnswers;
+		Host.Do("drag LuckBonus CardA0");
+		PlayUntil(() => Game.currentGameState == GameState.CardPassToOpponent);
+		Assert.Equal(correct + 1, Game.playerA.gameSession.currentSessionStatistics.correctAnswers);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void QuizBonusesHalveDoubleTimeAndAllowASecondTry()
+	{
+		StartWithCards(1011001, 1041001, 1071001, 1101001, 1131001, 1161001);
+		foreach (BonusType type in new[] { BonusType.FiftyFifty, BonusType.DoubleTime, BonusType.ChooseAgain }) Game.addBonus(type);
+		PlayUntil(PlayerAnswers);
+		string card = Object.FindObjectsOfType<CardController>().First(c => c.cardQA.activeInHierarchy).name;
+		Host.Do("drag FiftyFiftyBonus " + card);
+		Assert.Equal(2, Object.FindObjectsOfType<Button>().Count(b => b.name.StartsWith("Answer") && b.enabled && Host.OnScreen(b.gameObject)));
+		float left = Kit.Find(card).GetComponentInChildren<SliderTimer>().currentTimer;
+		Host.Do("drag DoubleTimeBonus " + card);
+		Assert.InRange(Kit.Find(card).GetComponentInChildren<SliderTimer>().currentTimer, 2 * left - 2, 2 * left);
+		Host.Do("drag ChooseAgainBonus " + card);
+		Host.Do("click " + Answer(false));
+		Assert.Equal(GameState.QuizBonusOrAnswerSelection, Game.currentGameState);
+		Host.Do("click " + Answer(true));
+		PlayUntil(() => Game.currentGameState == GameState.AnswerSelected);
+		Assert.True(Game.playerA.gameSession.sessionLogic.isAnswerCorrect);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TappingABonusOrHoldingTheDifficultyShowsItsCaption()
+	{
+		StartWithCards();
+		Game.addBonus(BonusType.SneakPeek);
+		PlayUntil(PlayerChoosesCard);
+		Host.Do("tap SneakPeekBonus");
+		string bonus = Screen().Split('\n').Single(l => l.StartsWith("Caption: "));
+		Host.Do("wait 3");
+		Assert.DoesNotContain("Caption: ", Screen());
+		Host.Do("tap Difficulty");
+		Assert.NotEqual(bonus, Screen().Split('\n').Single(l => l.StartsWith("Caption: ")));
 	}
 }
