@@ -16,7 +16,7 @@ public static class Host
 	/// <summary>Panels that their Animator slides in (OptionsOn, PlayOn) and out (OptionsOff).</summary>
 	static readonly string[] slidingPanels = { "Settings", "StatisticsMenu", "Profiles", "NewProfile", "PlayMenu", "PauseMenu" };
 
-	/// <summary>Objects that their Animator shows while an integer parameter is 1.</summary>
+	/// <summary>Objects that their Animator shows while an integer parameter is above 0.</summary>
 	static readonly Dictionary<string, string> shownByParameter = Enum.GetNames(typeof(StatementType)).ToDictionary(n => n, n => "OnOff");
 
 	static Host()
@@ -105,7 +105,7 @@ public static class Host
 		for (Transform t = g.transform; t != null; t = t.parent)
 		{
 			if (slidingPanels.Contains(t.name) && !SlidIn(t.gameObject)) return false;
-			if (shownByParameter.ContainsKey(t.name) && t.GetComponent<Animator>() != null && t.GetComponent<Animator>().GetInteger(shownByParameter[t.name]) != 1) return false;
+			if (shownByParameter.ContainsKey(t.name) && t.GetComponent<Animator>() != null && t.GetComponent<Animator>().GetInteger(shownByParameter[t.name]) <= 0) return false;
 			if (t.name == "Main" && slidingPanels.Any(n => SlidIn(Kit.Find(n)))) return false;
 		}
 		return true;

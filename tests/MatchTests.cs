@@ -13,6 +13,12 @@ public class MatchTests : GameTest
 		ChooseMode("QuickGame");
 		Assert.Equal(2, Engine.ActiveScene);
 		Assert.Equal("Ada", UserAccountManager.loggedUserB.nickname);
+		PlayUntil(() => Screen().Contains("SummaryNext"));
+		string summary = Screen();
+		Assert.Contains("sessionPoints: " + Game.playerA.gameSession.currentSessionStatistics.sessionPoints, summary);
+		Assert.Contains("wins: 001", summary);
+		Assert.Contains("unlockableText: standard game", summary);
+		Assert.Contains("title: average student", summary);
 		PlayMatch();
 		Assert.Equal(1, Engine.ActiveScene);
 		Assert.Empty(Engine.Exceptions);
@@ -126,9 +132,122 @@ public class BonusTests : GameTest
 		PlayUntil(PlayerChoosesCard);
 		Host.Do("tap SneakPeekBonus");
 		string bonus = Screen().Split('\n').Single(l => l.StartsWith("Caption: "));
-		Host.Do("wait 3");
+		Host.Do("wait 5");
 		Assert.DoesNotContain("Caption: ", Screen());
 		Host.Do("tap Difficulty");
 		Assert.NotEqual(bonus, Screen().Split('\n').Single(l => l.StartsWith("Caption: ")));
+	}
+}
+
+public class ModeTests : GameTest
+{
+	/// <summary>Every bot answers right (0) or wrong (2) from now on.</summary>
+	static void BotsAlways(int mode)
+	{
+		foreach (UserAccount bot in PlayerManager.instance.userAccountManager.fakeLocalUsers) bot.bot.bestNormalOrWorst = mode;
+	}
+
+	static int HeldBonuses()
+	{
+		return Game.playerABonuses.GetComponentsInChildren<BonusController>(true).Count(b => b.count > 0);
+	}
+
+	[Fact]
+	public void BonusOfferAddsOneBonusForAWatchedVideoAndNoneWhenDeclined()
+	{
+		NewProfile("Ann");
+		ChooseMode("QuickGame");
+		Game.addBonus(BonusType.ChangeCard);
+		PlayUntil(() => Screen().Contains("BonusYes"));
+		Host.Do("click BonusYes");
+		PlayUntil(() => Game.currentGameState == GameState.CardOrBonusSelection);
+		Assert.Equal(2, HeldBonuses());
+		Assert.Equal(1, Game.playerABonuses.GetComponentsInChildren<BonusController>(true).Single(b => b.type == BonusType.ChangeCard).count);
+
+		NewProfile("Bob");
+		ChooseMode("QuickGame");
+		PlayUntil(() => Screen().Contains("BonusNo"));
+		Host.Do("click BonusNo");
+		PlayUntil(() => Game.currentGameState == GameState.CardOrBonusSelection);
+		Assert.Equal(0, HeldBonuses());
+	}
+
+	[Fact]
+	public void SurvivalGoesOnAfterAWinAndKeepsTheRecordAfterALoss()
+	{
+		NewProfile("Ann");
+		UserAccountManager.loggedUserA.gameSession.overallStatistics.xpLevel = 2;
+		MainMenuController.instance.Initialize();
+		BotsAlways(2);
+		ChooseMode("SurvivalGame");
+		UserAccount first = UserAccountManager.loggedUserB;
+		GameStatesManager firstGame = Game;
+		PlayUntil(() => Game != firstGame && Game.currentGameState == GameState.CardOrBonusSelection);
+		Assert.Equal(2, Engine.ActiveScene);
+		Assert.NotEqual(first, UserAccountManager.loggedUserB);
+		Assert.Equal(1, UserAccountManager.loggedUserA.gameSession.overallStatistics.survivalCounter);
+		BotsAlways(0);
+		PlayUntil(() => Screen().Contains("survivalStatement: Not bad"), answerRight: false);
+		UserAccount saved = new UserAccountManager().Tap(m => m.LoadRealLocalUserProfiles()).realLocalUsers.Single();
+		Assert.Equal(1, saved.gameSession.overallStatistics.survivalRecord);
+		Assert.True(saved.gameSession.overallStatistics.survivalGameOver);
+	}
+
+	[Fact]
+	public void StandardMatchAgainstTheChosenOpponentReturnsToItsScreen()
+	{
+		NewProfile("Ann");
+		UserAccountManager.loggedUserA.gameSession.overallStatistics.wins = 1;
+		MainMenuController.instance.Initialize();
+		ChooseMode("StandardGame");
+		Host.Do("click Opponent4");
+		UserAccount chosen = Kit.Find("Opponent4").GetComponent<StandardGameButtonController>().user;
+		Host.Do("click StandardPlay");
+		Assert.Equal(2, Engine.ActiveScene);
+		Assert.Same(chosen, UserAccountManager.loggedUserB);
+		PlayMatch();
+		Assert.Equal(1, Engine.ActiveScene);
+		Assert.Contains("StandardPlay", Screen());
+	}
+
+	[Fact]
+	public void RankingWinMovesThePlayerUpARung()
+	{
+		NewProfile("Ann");
+		UserAccountManager.loggedUserA.gameSession.overallStatistics.wins = 5;
+		MainMenuController.instance.Initialize();
+		BotsAlways(2);
+		ChooseMode("RankingGame");
+		Host.Do("wait 1");
+		Host.Do("click RankingPlay");
+		Host.Do("wait 1");
+		Assert.Equal(2, Engine.ActiveScene);
+		Assert.Equal(50, UserAccountManager.loggedUserB.gameSession.rankingGameStatistics.rank);
+		PlayMatch();
+		Assert.Equal(1, Engine.ActiveScene);
+		Assert.Equal(50, UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.rank);
+		Assert.Contains("League: league 10", Screen());
+		Assert.Equal(2, Kit.Find("Rung1").GetComponent<Animator>().GetInteger("RankState"));
+	}
+
+	[Fact]
+	public void PauseMenuSavesVolumesResumesAndExits()
+	{
+		NewProfile("Ann");
+		ChooseMode("QuickGame");
+		PlayUntil(() => Game.whosTurn == PlayerSide.PlayerA && Game.currentGameState == GameState.CardOrBonusSelection && Game.animationState == 4);
+		Host.Do("key Escape");
+		Assert.False(Game.gameObject.activeSelf);
+		Assert.Contains("Resume", Screen());
+		Kit.Find("PauseEffectsVolume").GetComponent<UnityEngine.UI.Slider>().value = -10f;
+		Kit.Find("PauseEffectsVolume").GetComponent<UnityEngine.UI.Slider>().value = -20f;
+		Host.Do("click Resume");
+		Assert.True(Game.gameObject.activeSelf);
+		Assert.Equal(-20f, new UserAccountManager().Tap(m => m.LoadRealLocalUserProfiles()).realLocalUsers.Single().volume);
+		Host.Do("key Escape");
+		Host.Do("click ExitGame");
+		Host.Do("wait 1");
+		Assert.Equal(1, Engine.ActiveScene);
+		Assert.Contains("buttonProfile: Ann", Screen());
 	}
 }

@@ -25,6 +25,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static int loading;
+		static readonly List<Action> nextFrame = new List<Action>();
+
+		/// <summary>A service's answer that arrives in the next frame, before the scripts' Update.</summary>
+		internal static void NextFrame(Action action) { nextFrame.Add(action); }
 		static List<Component> pending = new List<Component>();
 		internal static int? pendingScene;
 		internal static List<AsyncOperation> pendingOperations = new List<AsyncOperation>();
@@ -63,7 +67,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			objects.Clear(); awoken.Clear(); started.Clear(); coroutines.Clear(); invocations.Clear();
-			toDestroy.Clear(); scenes.Clear(); assets.Clear(); pending.Clear(); pendingOperations.Clear();
+			toDestroy.Clear(); nextFrame.Clear(); scenes.Clear(); assets.Clear(); pending.Clear(); pendingOperations.Clear();
 			Exceptions.Clear(); loading = 0; pendingScene = null; ActiveScene = -1; FrameCount = 0;
 			Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
 		}
@@ -92,6 +96,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in Live().ToList()) if (started.Contains(b) && b.isActiveAndEnabled) Call(b, "FixedUpdate");
 			Input.DispatchMouse();
+			foreach (Action a in nextFrame.ToList()) { nextFrame.Remove(a); a(); }
 			foreach (MonoBehaviour b in Live().ToList()) if (started.Contains(b) && b.isActiveAndEnabled) Call(b, "Update");
 			RunInvocations();
 			RunCoroutines();

@@ -31,10 +31,10 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool IsReady(string placementId) { return true; }
-		/// <summary>Nothing is shown; the video ends as watched.</summary>
+		/// <summary>Nothing is shown; the video ends as watched, in the next frame.</summary>
 		public static void Show(string placementId, ShowOptions options)
 		{
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+			if (options != null && options.resultCallback != null) Engine.NextFrame(() => options.resultCallback(ShowResult.Finished));
 		}
 	}
 }
