@@ -54,7 +54,7 @@ public static class Kit
 	/// <summary>
 	/// Gives every still-empty engine-typed public field of the game's components a child object
 	/// named after the field (a GameObject field gets an inactive one with an Animator, as the
-	/// scene's pop-ups and panels start hidden; a Text gets an Animator too).
+	/// scene's pop-ups and panels start hidden; the others get an Animator too).
 	/// </summary>
 	public static void Fill(GameObject root)
 	{
@@ -76,7 +76,7 @@ public static class Kit
 				{
 					GameObject g = Obj(f.Name, b.gameObject);
 					f.SetValue(b, g.AddComponent(f.FieldType));
-					if (f.FieldType == typeof(Text)) g.AddComponent<Animator>();
+					if (g.GetComponent<Animator>() == null) g.AddComponent<Animator>();
 				}
 			}
 		}

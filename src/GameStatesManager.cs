@@ -3460,7 +3460,7 @@ public class GameStatesManager : MonoBehaviour {
 			this.RequestInterstitial();
 			
 			PlayerManager.instance.automaticWinOrLose = 3;
-			playerA.playerType = PlayerType.MANUAL_LOCAL;
+			if (!PlayerManager.instance.doTraining) playerA.playerType = PlayerType.MANUAL_LOCAL;
 			
 			PlayerManager.instance.maxSpeedFPS = false;
 			PlayerManager.instance.maxSpeedTimeScale = false;
@@ -3869,6 +3869,7 @@ public class GameStatesManager : MonoBehaviour {
 				sceneCleanUp();
 				PlayerManager.instance.assignNextSimulation();
 				this.variablesSetForEveryReload();
+				break;
 			}
 
 			

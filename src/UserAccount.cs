@@ -83,14 +83,20 @@ public class UserAccount
 		public SerializableDictionary<ColorType, int> cardColorCorrectAnswers = new SerializableDictionary<ColorType, int>();
 
 		/// <summary>
-		/// The three analysis rows, a count for each card colour and every unlockable, locked. A
-		/// saved account's own values replace these when it is read.
+		/// The three analysis rows with nine slots each, a count for each card colour and every
+		/// unlockable, locked. A saved account's own values replace these when it is read.
 		/// </summary>
 		public OverallStatistics()
 		{
 			for (int i = 0; i < analisysTable.Length; i++)
 			{
 				analisysTable[i] = new AnalisysTableRow();
+				for (int j = 0; j < 9; j++)
+				{
+					analisysTable[i].goodAnswers.Add(0);
+					analisysTable[i].totalAnswers.Add(0);
+					analisysTable[i].answerEffectivity.Add(0);
+				}
 			}
 			for (int i = 0; i < cardColors.Length; i++)
 			{
@@ -251,7 +257,7 @@ public class UserAccount
 	}
 
 	/// <summary>
-	/// A new account starts at level 1 (OverallStatistics) with a fresh deck.
+	/// A new account starts at level 1, with the analysis rows (OverallStatistics), and a fresh deck.
 	/// </summary>
 	private void setUpNewAccount()
 	{

@@ -18,7 +18,7 @@ public class AccountTests : EngineTest
 		user.currentLanguage = LanguageSwitcher.TextLanguage.POLISH;
 		user.volume = -12f;
 		user.gameSession.overallStatistics.xpPoints = 7300;
-		user.gameSession.overallStatistics.analisysTable[1].goodAnswers.Add(4);
+		user.gameSession.overallStatistics.analisysTable[1].goodAnswers[2] = 4;
 		user.gameSession.overallStatistics.cardColorCorrectAnswers[ColorType.Red] = 7;
 		user.gameSession.overallStatistics.unlockables["Card_2"].unlock();
 		UserAccountManager manager = new UserAccountManager();
@@ -39,7 +39,7 @@ public class AccountTests : EngineTest
 		Assert.Equal(7300, back.gameSession.overallStatistics.xpPoints);
 		Assert.Equal(1, back.gameSession.overallStatistics.xpLevel);
 		Assert.Equal(51, back.gameSession.rankingGameStatistics.rank);
-		Assert.Equal(new[] { 4 }, back.gameSession.overallStatistics.analisysTable[1].goodAnswers);
+		Assert.Equal(new[] { 0, 0, 4, 0, 0, 0, 0, 0, 0 }, back.gameSession.overallStatistics.analisysTable[1].goodAnswers);
 		Assert.Equal(7, back.gameSession.overallStatistics.cardColorCorrectAnswers[ColorType.Red]);
 		Assert.True(back.gameSession.overallStatistics.unlockables["Card_2"].unlocked);
 		Assert.True(back.gameSession.overallStatistics.unlockables["Card_2"].notify);
