@@ -120,6 +120,10 @@ public static class GameScene
 		Kit.Btn("Resume", game.overlayMenu, events.unpauseGame, () => game.overlayMenu.GetComponent<Animator>().SetTrigger("OptionsOff"));
 		Kit.Btn("ExitGame", game.overlayMenu, game.levelLoader.exitGameFromOverlayMenu);
 		Kit.Btn("Quit", game.overlayMenu, config.wyjscieClicked);
+		PauseTest pauseTest = game.overlayMenu.AddComponent<PauseTest>();
+		pauseTest.text = Kit.Label("PausedText", game.overlayMenu, "Paused").gameObject;
+		pauseTest.text.SetActive(false);
+		Kit.Btn("PauseToggle", game.overlayMenu, pauseTest.setActive);
 		events.menu = game.overlayMenu;
 
 		// the summary

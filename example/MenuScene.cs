@@ -19,6 +19,9 @@ public static class MenuScene
 		loader.loadingScreen = Kit.Obj("Loading", loader.gameObject, false);
 		Kit.Label("Title", loader.gameObject, "Quiz cards");
 		Kit.Btn("Start", loader.gameObject, loader.LoadLvl);
+		GameObject cube = Kit.Obj("Cube", loader.gameObject);
+		cube.AddComponent<CubeRotation>();
+		Kit.Add<Clone100Cubes>("Cubes", loader.gameObject).cube = cube;
 	}
 
 	public static void LoadTranslations(LanguageSwitcher switcher, Dictionary<string, Text> labels)
