@@ -19,6 +19,8 @@ public class MatchTests : GameTest
 		Assert.Contains("wins: 001", summary);
 		Assert.Contains("unlockableText: standard game", summary);
 		Assert.Contains("title: average student", summary);
+		Assert.Contains(Game.gameSummaryController.stars, star => star.GetComponent<Animator>().GetInteger("StarOn") == 1);
+		Assert.True(Game.gameSummaryController.xpSlider.value > 0);
 		PlayMatch();
 		Assert.Equal(1, Engine.ActiveScene);
 		Assert.Empty(Engine.Exceptions);
@@ -28,6 +30,10 @@ public class MatchTests : GameTest
 		Assert.Equal(1, ann.gameSession.overallStatistics.gamesPlayed);
 		Assert.Equal(1, ann.quickgamesPlayed);
 		Assert.True(ann.gameSession.overallStatistics.xpPoints > 0);
+		Assert.True(ann.gameSession.overallStatistics.totalStars > 0);
+		UserAccountManager bots = new UserAccountManager();
+		bots.LoadFakeLocalUserProfiles();
+		Assert.Equal(1, bots.fakeLocalUsers.Single(b => b.nickname == "Ada").gameSession.overallStatistics.gamesPlayed);
 	}
 }
 
