@@ -105,6 +105,7 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; private set; }
 		public static void Quit() { QuitRequested = true; Debug.Log("Application.Quit"); }
+		internal static void Reset() { QuitRequested = false; OpenedUrls.Clear(); }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }

@@ -69,7 +69,7 @@ namespace UnityEngine
 			objects.Clear(); awoken.Clear(); started.Clear(); coroutines.Clear(); invocations.Clear();
 			toDestroy.Clear(); nextFrame.Clear(); scenes.Clear(); assets.Clear(); pending.Clear(); pendingOperations.Clear();
 			Exceptions.Clear(); loading = 0; pendingScene = null; ActiveScene = -1; FrameCount = 0;
-			Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
+			Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Application.Reset();
 		}
 
 		/// <summary>Loads a scene at once, as Unity does with the first scene of the build.</summary>
