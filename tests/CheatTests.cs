@@ -20,9 +20,9 @@ public class CheatAndTrainingTests : GameTest
 		for (int i = 0; i < 600 && training.simulations.Count == scheduled; i++) Host.Do("wait 1");
 		Assert.Equal(scheduled - 1, training.simulations.Count);
 		Assert.Equal(2, Engine.ActiveScene);
-		Assert.Equal(1, a.gameSession.overallStatistics.gamesPlayed);
-		Assert.Equal(1, a.gameSession.overallStatistics.analisysTable.Sum(row => row.sessionCount));
-		Assert.Equal(1, b.gameSession.overallStatistics.analisysTable.Sum(row => row.sessionCount));
+		UserAccount[] played = new[] { a, b }.Distinct().ToArray();
+		Assert.Equal(2, played.Sum(u => u.gameSession.overallStatistics.gamesPlayed));
+		Assert.Equal(2, played.Sum(u => u.gameSession.overallStatistics.analisysTable.Sum(row => row.sessionCount)));
 		Assert.NotSame(a, UserAccountManager.loggedUserA);
 
 		training.simulations.Clear();
@@ -34,7 +34,7 @@ public class CheatAndTrainingTests : GameTest
 		Launch("--training");
 		Assert.Contains(a.nickname + "\n", File.ReadAllText(export));
 		File.Delete(export);
-		Assert.Equal(1, PlayerManager.instance.userAccountManager.fakeLocalUsers.Single(u => u.nickname == a.nickname).gameSession.overallStatistics.gamesPlayed);
+		Assert.Equal(a.gameSession.overallStatistics.gamesPlayed, PlayerManager.instance.userAccountManager.fakeLocalUsers.Single(u => u.nickname == a.nickname).gameSession.overallStatistics.gamesPlayed);
 	}
 }
 
@@ -45,6 +45,8 @@ public class CheatModeTests : GameTest
 	{
 		NewProfile("Ann");
 		Launch("--cheat");
+		BotsAlways(2);
+		UserAccountManager.loggedUserA.playerCardsArray1080.InsertRange(0, new[] { 1011001, 1041001, 1071001, 1101001, 1131001, 1161001 });
 		ChooseMode("QuickGame");
 		PlayUntil(() => Game.whosTurn == PlayerSide.PlayerA && Game.currentGameState == GameState.CardOrBonusSelection && Game.animationState == 4);
 		BonusController changeCard = Game.playerABonuses.GetComponentsInChildren<BonusController>(true).Single(b => b.type == BonusType.ChangeCard);

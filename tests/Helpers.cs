@@ -106,5 +106,19 @@ public abstract class GameTest : EngineTest
 		if (Screen().Contains(intro)) { Host.Do("click " + intro); Host.Do("click " + button); }
 	}
 
+	/// <summary>A quick match whose first six cards are the codes given (three for each player).</summary>
+	protected static void StartWithCards(params int[] codes)
+	{
+		NewProfile("Ann");
+		UserAccountManager.loggedUserA.playerCardsArray1080.InsertRange(0, codes);
+		ChooseMode("QuickGame");
+	}
+
+	/// <summary>Every bot answers right (0) or wrong (2) from now on.</summary>
+	protected static void BotsAlways(int mode)
+	{
+		foreach (UserAccount bot in PlayerManager.instance.userAccountManager.fakeLocalUsers) bot.bot.bestNormalOrWorst = mode;
+	}
+
 	protected static GameStatesManager Game { get { return GameStatesManager.instance; } }
 }

@@ -10,6 +10,7 @@ public class MatchTests : GameTest
 	public void QuickMatchFromDealToSummarySavesTheResult()
 	{
 		NewProfile("Ann");
+		BotsAlways(2);
 		ChooseMode("QuickGame");
 		Assert.Equal(2, Engine.ActiveScene);
 		Assert.Equal("Ada", UserAccountManager.loggedUserB.nickname);
@@ -39,14 +40,6 @@ public class MatchTests : GameTest
 
 public class BonusTests : GameTest
 {
-	/// <summary>A quick match whose first six cards are the codes given (three for each player).</summary>
-	static void StartWithCards(params int[] codes)
-	{
-		NewProfile("Ann");
-		UserAccountManager.loggedUserA.playerCardsArray1080.InsertRange(0, codes);
-		ChooseMode("QuickGame");
-	}
-
 	static bool PlayerChoosesCard()
 	{
 		return Game.whosTurn == PlayerSide.PlayerA && Game.currentGameState == GameState.CardOrBonusSelection && Game.animationState == 4;
@@ -147,12 +140,6 @@ public class BonusTests : GameTest
 
 public class ModeTests : GameTest
 {
-	/// <summary>Every bot answers right (0) or wrong (2) from now on.</summary>
-	static void BotsAlways(int mode)
-	{
-		foreach (UserAccount bot in PlayerManager.instance.userAccountManager.fakeLocalUsers) bot.bot.bestNormalOrWorst = mode;
-	}
-
 	static int HeldBonuses()
 	{
 		return Game.playerABonuses.GetComponentsInChildren<BonusController>(true).Count(b => b.count > 0);
@@ -161,8 +148,7 @@ public class ModeTests : GameTest
 	[Fact]
 	public void BonusOfferAddsOneBonusForAWatchedVideoAndNoneWhenDeclined()
 	{
-		NewProfile("Ann");
-		ChooseMode("QuickGame");
+		StartWithCards(1011001, 1041001, 1071001, 1101001, 1131001, 1161001);
 		Game.addBonus(BonusType.ChangeCard);
 		PlayUntil(() => Screen().Contains("BonusYes"));
 		Host.Do("click BonusYes");
@@ -170,8 +156,7 @@ public class ModeTests : GameTest
 		Assert.Equal(2, HeldBonuses());
 		Assert.Equal(1, Game.playerABonuses.GetComponentsInChildren<BonusController>(true).Single(b => b.type == BonusType.ChangeCard).count);
 
-		NewProfile("Bob");
-		ChooseMode("QuickGame");
+		StartWithCards(1011001, 1041001, 1071001, 1101001, 1131001, 1161001);
 		PlayUntil(() => Screen().Contains("BonusNo"));
 		Host.Do("click BonusNo");
 		PlayUntil(() => Game.currentGameState == GameState.CardOrBonusSelection);
