@@ -211,13 +211,21 @@ public static class GameScene
 
 /// <summary>
 /// Stands for the cards' animation clips: a card goes to the table slot of the controller it was
-/// given (CardA0..CardB2) and takes that slot's name, so a player can tap it.
+/// given (CardA0..CardB2) and takes that slot's name, so a player can tap it; a card passed to the
+/// opponent goes to the middle as PassedCard.
 /// </summary>
 public class CardSlotAnimation : MonoBehaviour
 {
 	void LateUpdate()
 	{
 		RuntimeAnimatorController slot = GetComponent<Animator>().runtimeAnimatorController;
+		GameStatesManager game = GameStatesManager.instance;
+		if (game != null && game.isCardPassedToOpponent && game.cardPassedToOpponent == gameObject)
+		{
+			gameObject.name = "PassedCard";
+			transform.position = Vector3.zero;
+			return;
+		}
 		if (slot == null) return;
 		int index = slot.name[5] - '0';
 		gameObject.name = slot.name;
