@@ -88,11 +88,6 @@ public static class Kit
 		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 	}
 
-	public static GameObject Child(GameObject parent, string name)
-	{
-		return parent.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
-	}
-
 	/// <summary>A blank placeholder for missing art.</summary>
 	public static Sprite[] Sprites(string prefix, int count)
 	{

@@ -68,8 +68,8 @@ public class TrainingCountTests : EngineTest
 	[Fact]
 	public void SessionsAreCountedPerBotAndOpponentDifficulty()
 	{
-		Make<PlayerManager>("PlayerManager").debugTraining = true;
-		PlayerManager.instance = Object.FindObjectOfType<PlayerManager>();
+		PlayerManager.instance = Make<PlayerManager>("PlayerManager");
+		PlayerManager.instance.debugTraining = true;
 		UserTrainingSimulation training = new UserTrainingSimulation();
 		new UserTrainingSimulation.TrainingSession(3, 20);
 		new UserTrainingSimulation.TrainingSession(3, -2);

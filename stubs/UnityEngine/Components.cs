@@ -1,6 +1,6 @@
 // Stand-in for Unity's rendering, animation and audio components. Nothing is drawn or played: an
-// Animator keeps its parameters and triggers and reports no clip running; an AudioSource records
-// that it was played.
+// Animator keeps its parameters and triggers and reports no clip running; an AudioSource plays
+// nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class Material : Object { public Texture mainTexture; public Color color = Color.white; }
 	public class Font : Object { }
 	public class RuntimeAnimatorController : Object { public RuntimeAnimatorController() { } public RuntimeAnimatorController(string name) { this.name = name; } }
-	public class AudioClip : Object { }
 
 	public class Renderer : Component
 	{
@@ -30,7 +29,7 @@ namespace UnityEngine
 		public static Color ambientLight, ambientSkyColor;
 		public static Rendering.AmbientMode ambientMode;
 	}
-	public class Canvas : Behaviour { public int sortingOrder; }
+	public class Canvas : Behaviour { }
 
 	public struct AnimatorStateInfo
 	{
@@ -52,24 +51,16 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
 		public void SetTrigger(string name) { Triggers.Add(name); }
-		public void ResetTrigger(string name) { Triggers.Remove(name); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
 	}
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1f;
-		public bool mute, loop;
-		public bool isPlaying { get; private set; }
-		/// <summary>How often the source was played.</summary>
-		public int PlayCount { get; private set; }
-		public void Play() { PlayCount++; }
-		public void Stop() { isPlaying = false; }
+		public bool isPlaying { get { return false; } }
+		public void Play() { }
 	}
 }
 

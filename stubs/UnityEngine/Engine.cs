@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: the host (the example, or a test) registers the scenes' builders
 // and assets, loads a scene and runs frames. Awake, OnEnable, Start, FixedUpdate, Update, coroutines,
-// Invoke, LateUpdate, OnDisable and OnDestroy run in Unity's order; Destroy and scene loads take
+// LateUpdate, OnDisable and OnDestroy run in Unity's order; Destroy and scene loads take
 // effect at the end of the frame; Instantiate clones a hierarchy and points references inside the
 // clone at the clone.
 using System;
@@ -19,7 +19,6 @@ namespace UnityEngine
 		static readonly HashSet<Component> awoken = new HashSet<Component>();
 		static readonly HashSet<Component> started = new HashSet<Component>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<Invocation> invocations = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
@@ -37,8 +36,6 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static int FrameCount { get; private set; }
 		public static int ActiveScene { get; internal set; } = -1;
-
-		class Invocation { public MonoBehaviour target; public string method; public float at; public float repeat; }
 
 		public static void RegisterScene(int buildIndex, Action builder) { scenes[buildIndex] = builder; }
 		/// <summary>
@@ -66,7 +63,7 @@ namespace UnityEngine
 		/// <summary>Drops every object, scene, asset and the time, as at a new start of the program.</summary>
 		public static void Reset()
 		{
-			objects.Clear(); awoken.Clear(); started.Clear(); coroutines.Clear(); invocations.Clear();
+			objects.Clear(); awoken.Clear(); started.Clear(); coroutines.Clear();
 			toDestroy.Clear(); nextFrame.Clear(); scenes.Clear(); assets.Clear(); pending.Clear(); pendingOperations.Clear();
 			Exceptions.Clear(); loading = 0; pendingScene = null; ActiveScene = -1; FrameCount = 0;
 			Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Application.Reset();
@@ -98,7 +95,6 @@ namespace UnityEngine
 			Input.DispatchMouse();
 			foreach (Action a in nextFrame.ToList()) { nextFrame.Remove(a); a(); }
 			foreach (MonoBehaviour b in Live().ToList()) if (started.Contains(b) && b.isActiveAndEnabled) Call(b, "Update");
-			RunInvocations();
 			RunCoroutines();
 			foreach (MonoBehaviour b in Live().ToList()) if (started.Contains(b) && b.isActiveAndEnabled) Call(b, "LateUpdate");
 			EndOfFrame();
@@ -244,7 +240,7 @@ namespace UnityEngine
 				if (active && c is Behaviour && ((Behaviour)c).enabledField) Call(c, "OnDisable");
 				Call(c, "OnDestroy");
 			}
-			if (c is MonoBehaviour) { StopAllCoroutines((MonoBehaviour)c); CancelInvoke((MonoBehaviour)c, null); }
+			if (c is MonoBehaviour) StopAllCoroutines((MonoBehaviour)c);
 			c.destroyed = true;
 			awoken.Remove(c);
 			started.Remove(c);
@@ -309,13 +305,13 @@ namespace UnityEngine
 			map[source.transform] = copy.transform;
 			copy.activeSelfField = source.activeSelfField;
 			copy.layer = source.layer;
-			copy.tag = source.tag;
+
 			Transform t = copy.transform;
 			t.localPosition = source.transform.localPosition;
 			t.localRotation = source.transform.localRotation;
 			t.localScale = source.transform.localScale;
 			RectTransform rs = (RectTransform)source.transform, rt = (RectTransform)t;
-			rt.sizeDelta = rs.sizeDelta; rt.anchorMin = rs.anchorMin; rt.anchorMax = rs.anchorMax; rt.pivot = rs.pivot;
+			rt.sizeDelta = rs.sizeDelta;
 			foreach (Component c in source.components.Where(c => !(c is Transform) && !c.destroyed))
 			{
 				Component n = (Component)Activator.CreateInstance(c.GetType());
@@ -450,43 +446,9 @@ namespace UnityEngine
 			if (y is YieldInstruction) ((YieldInstruction)y).Begin();
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, object routine)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.owner == owner && (c == routine || c.routine == routine ||
-				(routine is string && c.routine.GetType().Name.Contains("<" + routine + ">")))).ToList())
-			{
-				c.done = true;
-				coroutines.Remove(c);
-			}
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToList()) { c.done = true; coroutines.Remove(c); }
-		}
-
-		internal static void Schedule(MonoBehaviour target, string method, float delay, float repeat)
-		{
-			invocations.Add(new Invocation { target = target, method = method, at = Time.time + delay, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			invocations.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invocations.Any(i => ReferenceEquals(i.target, target) && i.method == method);
-		}
-
-		static void RunInvocations()
-		{
-			foreach (Invocation i in invocations.Where(i => i.at <= Time.time).ToList())
-			{
-				if (i.repeat > 0) i.at += i.repeat; else invocations.Remove(i);
-				if (!i.target.destroyed) Call(i.target, i.method);
-			}
 		}
 	}
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int b) { return b == 0 && button; }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && buttonDown; }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && buttonUp; }
 
 		// ---- the host's side ----
 
@@ -155,7 +153,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
 		public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled); } }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }

@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { Engine.DestroyLater(o); }
 		public static void Destroy(Object o, float t) { Engine.DestroyLater(o, t); }
-		public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -37,24 +36,6 @@ namespace UnityEngine
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T clone = (T)Engine.Clone(original, null);
-			Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			T clone = (T)Engine.Clone(original, parent);
-			Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			return Engine.Roots().SelectMany(g => g.GetComponentsInChildren<Component>(false)).OfType<T>().ToArray();
@@ -67,7 +48,6 @@ namespace UnityEngine
 		internal bool activeSelfField = true;
 		internal bool keptOnLoad;
 		public int layer;
-		public string tag = "Untagged";
 
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
@@ -142,10 +122,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
-		public void SendMessage(string methodName) { foreach (Component c in components.ToList()) Engine.Call(c, methodName); }
-
 		/// <summary>Finds an active object by name, or by a path such as "Managers/EventsManager".</summary>
 		public static GameObject Find(string name)
 		{
@@ -157,8 +133,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string t) { return Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == t); }
 	}
 
 	public class Component : Object
@@ -167,18 +141,14 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectField; } }
 		public Transform transform { get { return gameObjectField.transform; } }
 		public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -200,19 +170,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return Engine.StartCoroutine(this, (IEnumerator)GetType().GetMethod(methodName, Engine.Flags).Invoke(this, null));
-		}
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
-		public void Invoke(string methodName, float time) { Engine.Schedule(this, methodName, time, -1); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Schedule(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

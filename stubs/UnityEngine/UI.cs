@@ -30,7 +30,6 @@ namespace UnityEngine.Events
 		List<UnityAction> persistent = new List<UnityAction>(), listeners = new List<UnityAction>();
 		public void AddPersistentListener(UnityAction call) { persistent.Add(call); }
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in persistent.Concat(listeners).ToList()) a(); }
 		internal override void CopyFrom(UnityEventBase other, Func<Delegate, Delegate> remap)
@@ -45,7 +44,6 @@ namespace UnityEngine.Events
 		List<UnityAction<T0>> persistent = new List<UnityAction<T0>>(), listeners = new List<UnityAction<T0>>();
 		public void AddPersistentListener(UnityAction<T0> call) { persistent.Add(call); }
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg) { foreach (UnityAction<T0> a in persistent.Concat(listeners).ToList()) a(arg); }
 		internal override void CopyFrom(UnityEventBase other, Func<Delegate, Delegate> remap)
@@ -70,7 +68,6 @@ namespace UnityEngine.UI
 		public string text = "";
 		public FontStyle fontStyle;
 		public Font font;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
@@ -79,7 +76,7 @@ namespace UnityEngine.UI
 		public float fillAmount = 1f;
 	}
 
-	public class Outline : Behaviour { public Color effectColor = Color.black; }
+	public class Outline : Behaviour { }
 
 	public class Selectable : Behaviour { public bool interactable = true; }
 
@@ -91,7 +88,6 @@ namespace UnityEngine.UI
 
 	public class ToggleGroup : Behaviour
 	{
-		public bool allowSwitchOff;
 	}
 
 	public class Toggle : Selectable
@@ -145,7 +141,5 @@ namespace UnityEngine.UI
 			get { return current; }
 			set { current = value ?? ""; if (textComponent != null) textComponent.text = current; }
 		}
-		public void ActivateInputField() { }
-		public void Select() { }
 	}
 }
