@@ -241,7 +241,7 @@ public class UserAccount
 		bot = pbot;
 		playerSide = PlayerSide.PlayerB;
 		playerType = PlayerType.AUTOMATIC_LOCAL;
-		setUpNewAccount();
+		dealIfEmpty();
 	}
 
 	public UserAccount(string pnickname, PlayerSide pplayerSide, PlayerType pplayerType, int pgender, int pavatarSpriteIndex, int pavatarColorIndex)
@@ -253,15 +253,7 @@ public class UserAccount
 		avatarSpriteIndex = pavatarSpriteIndex;
 		avatarColorIndex = pavatarColorIndex;
 		startVideoAdForBonusReward = true;
-		setUpNewAccount();
-	}
-
-	/// <summary>
-	/// A new account starts at level 1, with the analysis rows (OverallStatistics), and a fresh deck.
-	/// </summary>
-	private void setUpNewAccount()
-	{
-		playerCardsArray1080 = new CardSequenceGenerator().generateNewSequence();
+		dealIfEmpty();
 	}
 
 	/// <summary>
@@ -269,10 +261,7 @@ public class UserAccount
 	/// </summary>
 	public int getNewQuestionCodeAt(int index)
 	{
-		if (playerCardsArray1080 == null || playerCardsArray1080.Count == 0)
-		{
-			playerCardsArray1080 = new CardSequenceGenerator().generateNewSequence();
-		}
+		dealIfEmpty();
 		int code = playerCardsArray1080[index];
 		playerCardsArray1080.RemoveAt(index);
 		return code;
@@ -283,11 +272,19 @@ public class UserAccount
 	/// </summary>
 	public int sneakPeekQuestionCodeAt(int index)
 	{
+		dealIfEmpty();
+		return playerCardsArray1080[index];
+	}
+
+	/// <summary>
+	/// An account without a deck (a new one, or one whose deck ran out) is dealt a fresh one.
+	/// </summary>
+	private void dealIfEmpty()
+	{
 		if (playerCardsArray1080 == null || playerCardsArray1080.Count == 0)
 		{
 			playerCardsArray1080 = new CardSequenceGenerator().generateNewSequence();
 		}
-		return playerCardsArray1080[index];
 	}
 
 	public void onCardSeen(int code)

@@ -202,10 +202,12 @@ public class ModeTests : GameTest
 	}
 
 	[Fact]
-	public void RankingWinMovesThePlayerUpARung()
+	public void RankingWinMovesThePlayerUpARungAndALeague()
 	{
 		NewProfile("Ann");
 		UserAccountManager.loggedUserA.gameSession.overallStatistics.wins = 5;
+		UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.rank = 7;
+		UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.league = 2;
 		MainMenuController.instance.Initialize();
 		BotsAlways(2);
 		ChooseMode("RankingGame");
@@ -213,12 +215,14 @@ public class ModeTests : GameTest
 		Host.Do("click RankingPlay");
 		Host.Do("wait 1");
 		Assert.Equal(2, Engine.ActiveScene);
-		Assert.Equal(50, UserAccountManager.loggedUserB.gameSession.rankingGameStatistics.rank);
+		Assert.Equal(6, UserAccountManager.loggedUserB.gameSession.rankingGameStatistics.rank);
 		PlayMatch();
 		Assert.Equal(1, Engine.ActiveScene);
-		Assert.Equal(50, UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.rank);
-		Assert.Contains("League: league 10", Screen());
-		Assert.Equal(2, Kit.Find("Rung1").GetComponent<Animator>().GetInteger("RankState"));
+		Assert.Equal(6, UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.rank);
+		Assert.Equal(2, Kit.Find("Rung5").GetComponent<Animator>().GetInteger("RankState"));
+		Host.Do("wait 2");
+		Assert.Contains("League: league 1", Screen());
+		Assert.Contains("RankingPlay", Screen());
 	}
 
 	[Fact]
