@@ -118,7 +118,7 @@ public static class GameScene
 		events.volumeSlider.onValueChanged.AddPersistentListener(v => events.onVolumeChanged());
 		events.volumeSliderSpeech.onValueChanged.AddPersistentListener(v => events.onVolumeChangedSpeech());
 		Kit.Btn("Resume", game.overlayMenu, events.unpauseGame, () => game.overlayMenu.GetComponent<Animator>().SetTrigger("OptionsOff"));
-		Kit.Btn("ExitGame", game.overlayMenu, game.levelLoader.exitGameFromOverlayMenu);
+		Kit.Btn("ExitGame", game.overlayMenu, game.quit, game.levelLoader.exitGameFromOverlayMenu);
 		Kit.Btn("Quit", game.overlayMenu, config.wyjscieClicked);
 		PauseTest pauseTest = game.overlayMenu.AddComponent<PauseTest>();
 		pauseTest.text = Kit.Label("PausedText", game.overlayMenu, "Paused").gameObject;

@@ -244,5 +244,7 @@ public class ModeTests : GameTest
 		Host.Do("wait 1");
 		Assert.Equal(1, Engine.ActiveScene);
 		Assert.Contains("buttonProfile: Ann", Screen());
+		Assert.True(UserAccount.myFileExist("AnnsList.dalsarel"));
+		Assert.Empty(Engine.Exceptions);
 	}
 }
