@@ -373,7 +373,7 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
-			Coroutine c = new Coroutine { owner = owner, routine = routine };
+			Coroutine c = new Coroutine { owner = owner, startFrame = FrameCount };
 			c.stack.Push(routine);
 			if (!owner.gameObject.activeInHierarchy)
 			{
@@ -423,27 +423,8 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToList())
 			{
 				if (c.done || c.owner.destroyed) { coroutines.Remove(c); continue; }
-				object current = c.stack.Peek().Current;
-				if (current == null || Ready(current)) ForceStep(c);
+				if (c.startFrame != FrameCount) Step(c);
 			}
-		}
-
-		static void ForceStep(Coroutine c)
-		{
-			IEnumerator top = c.stack.Peek();
-			bool more;
-			try { more = top.MoveNext(); }
-			catch (Exception e) { Report(e); c.done = true; coroutines.Remove(c); return; }
-			if (!more)
-			{
-				c.stack.Pop();
-				if (c.stack.Count == 0) { c.done = true; coroutines.Remove(c); return; }
-				Step(c);
-				return;
-			}
-			object y = top.Current;
-			if (y is IEnumerator) { c.stack.Push((IEnumerator)y); Step(c); return; }
-			if (y is YieldInstruction) ((YieldInstruction)y).Begin();
 		}
 
 		internal static void StopAllCoroutines(MonoBehaviour owner)

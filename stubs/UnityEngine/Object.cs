@@ -175,9 +175,9 @@ namespace UnityEngine
 
 	public class Coroutine
 	{
-		internal IEnumerator routine;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal MonoBehaviour owner;
+		internal int startFrame;
 		internal bool done;
 	}
 
