@@ -116,7 +116,8 @@ public static class MenuScene
 		menu.survivalButton = Kit.Btn("SurvivalGame", menu.play, () => menu.setGameType(2)).gameObject;
 		menu.rankingButton = Kit.Btn("RankingGame", menu.play, () => menu.setGameType(3)).gameObject;
 		foreach (GameObject b in new[] { menu.quickGameButton, menu.standardButton, menu.survivalButton, menu.rankingButton }) b.AddComponent<Text>();
-		Kit.Btn("PlayBack", menu.play, () => { menu.play.GetComponent<Animator>().SetTrigger("OptionsOff"); menu.main.GetComponent<Animator>().SetTrigger("OptionsOff"); menu.buttonProfile.gameObject.SetActive(true); });
+		BackButtonInvokerAndroid playBackInvoker = Kit.Btn("PlayBack", menu.play, () => { menu.play.GetComponent<Animator>().SetTrigger("OptionsOff"); menu.main.GetComponent<Animator>().SetTrigger("OptionsOff"); menu.buttonProfile.gameObject.SetActive(true); }).gameObject.AddComponent<BackButtonInvokerAndroid>();
+		menu.playButton.onClick.AddPersistentListener(playBackInvoker.setBackButtonInvoker);
 
 		// the intros of the modes: their OK closes them and brings the title back
 		menu.quickgameIntro = Intro("QuickGameIntro", canvas, menu);
@@ -190,7 +191,7 @@ public static class MenuScene
 		Kit.Label("Nick", prefab.gameObject);
 		profiles.profileButtonPrefab = prefab.gameObject;
 		Engine.MakePrefab(prefab.gameObject);
-		Kit.Btn("NewProfileButton", profiles.profiles, profiles.onNewProfileButtonClick);
+		Button newProfileButton = Kit.Btn("NewProfileButton", profiles.profiles, profiles.onNewProfileButtonClick);
 		Kit.Btn("Delete", profiles.profiles, profiles.onProfileDeleteClick);
 		profiles.areYouSurePupUp = Kit.Obj("AreYouSure", profiles.profiles, false);
 		Kit.Btn("DeleteYes", profiles.areYouSurePupUp, profiles.onProfileDeleteClick);
@@ -205,13 +206,14 @@ public static class MenuScene
 		profileButton.onClick.AddPersistentListener(profilesBackInvoker.setBackButtonInvoker);
 
 		// the new profile
-		menu.newProfile = profiles.panelNewProfile = Kit.Obj("NewProfile", canvas, false);
+		menu.newProfile = profiles.panelNewProfile = Kit.Obj("NewProfile", canvas);
 		menu.newProfile.AddComponent<Animator>();
 		labels["NewProfileLabel"] = Kit.Label("NewProfileLabel", menu.newProfile);
 		menu.newProfileNickNameInputField = Kit.Add<InputField>("NickName", menu.newProfile);
 		menu.newProfileNickNameInputField.textComponent = menu.newProfileNickName = Kit.Label("NickNameText", menu.newProfileNickNameInputField.gameObject);
 		menu.newProfileAcceptBtn = Kit.Btn("NewProfileAccept", menu.newProfile, menu.onUserCreate).gameObject;
 		menu.newProfileBackBtn = profiles.newProfileBackBtn = Kit.Btn("NewProfileBack", menu.newProfile, profiles.onNewProfileBackClicked).gameObject;
+		newProfileButton.onClick.AddPersistentListener(menu.newProfileBackBtn.AddComponent<BackButtonInvokerAndroid>().setBackButtonInvoker);
 		menu.profileAlreadyExists = Notice("ProfileAlreadyExists", menu, profiles);
 		menu.profileWrongCharacters = Notice("ProfileWrongCharacters", menu, profiles);
 
@@ -222,11 +224,11 @@ public static class MenuScene
 		menu.premiumWindow = Kit.Obj("PremiumWindow", canvas, false);
 		Kit.Btn("BuyFull", menu.premiumWindow, purchaser.BuyNonConsumable);
 		Kit.Btn("Subscribe", menu.premiumWindow, purchaser.BuySubscription);
-		Kit.Btn("PremiumClose", menu.premiumWindow, () => menu.premiumWindow.SetActive(false));
+		Kit.Btn("PremiumClose", menu.premiumWindow, () => menu.premiumWindow.SetActive(false)).gameObject.AddComponent<BackButtonInvokerAndroid>().pushOnEnable = true;
 		player.buyPremium = Kit.Btn("BuyPremium", menu.main, purchaser.InitializePurchasing, () => menu.premiumWindow.SetActive(true));
 		menu.credits = Kit.Obj("CreditsScreen", canvas, false);
 		Kit.Label("CreditsText", menu.credits, "Quiz cards: the game's team");
-		Kit.Btn("CreditsClose", menu.credits, () => menu.credits.SetActive(false));
+		Kit.Btn("CreditsClose", menu.credits, () => menu.credits.SetActive(false)).gameObject.AddComponent<BackButtonInvokerAndroid>().pushOnEnable = true;
 
 		BuildCustomize(canvas, menu, avatars, labels);
 		BuildModeScreens(canvas, menu, player);
@@ -266,8 +268,10 @@ public static class MenuScene
 
 	static void BuildCustomize(GameObject canvas, MainMenuController menu, AvatarManager avatars, Dictionary<string, Text> labels)
 	{
-		CustomizeController customize = Kit.Add<CustomizeController>("Customize", canvas, false);
-		GameObject panel = customize.gameObject;
+		// the buttons' controller comes first on the panel, so it is registered before CustomizeController opens it
+		GameObject panel = Kit.Obj("Customize", canvas, false);
+		PremiumButtonController buttons = panel.AddComponent<PremiumButtonController>();
+		CustomizeController customize = panel.AddComponent<CustomizeController>();
 		labels["CustomizeLabel"] = Kit.Label("CustomizeLabel", Kit.Btn("CustomizeButton", menu.main, () => panel.SetActive(true)).gameObject);
 		customize.locked = new[] { Kit.Obj("LockedAvatar", panel, false), Kit.Obj("LockedCard", panel, false) };
 		customize.premium = new[] { Kit.Obj("PremiumAvatar", panel, false), Kit.Obj("PremiumCard", panel, false) };
@@ -288,11 +292,11 @@ public static class MenuScene
 			slot.transform.localPosition = new Vector3(100 * i, 0, 0);
 			Kit.Btn("ChooseAvatar" + i, slot.gameObject, slot.AvatarPosition);
 		}
-		PremiumButtonController buttons = Kit.Add<PremiumButtonController>("CustomizeButtons", panel);
-		buttons.accept = Kit.Btn("Accept", buttons.gameObject, avatars.AcceptCustomization, () => panel.SetActive(false));
-		buttons.premium = Kit.Btn("GoPremium", buttons.gameObject, () => menu.premiumWindow.SetActive(true));
-		buttons.locked = Kit.Btn("Locked", buttons.gameObject);
-		Kit.Btn("CustomizeCancel", panel, avatars.CancelCuztomization, () => panel.SetActive(false));
+		BackButtonInvokerAndroid cancel = Kit.Btn("CustomizeCancel", panel, avatars.CancelCuztomization, () => panel.SetActive(false)).gameObject.AddComponent<BackButtonInvokerAndroid>();
+		cancel.pushOnEnable = true;
+		buttons.accept = Kit.Btn("Accept", panel, avatars.AcceptCustomization, () => panel.SetActive(false), cancel.popInstance);
+		buttons.premium = Kit.Btn("GoPremium", panel, () => menu.premiumWindow.SetActive(true));
+		buttons.locked = Kit.Btn("Locked", panel);
 		customize.howToUnlock = Kit.Label("HowToUnlock", panel);
 		foreach (string n in new[] { "avatar", "avatar2", "avatarBackground", "avatarBackground2", "gameBackground", "cardBanner", "cardBackView" })
 			typeof(AvatarManager).GetField(n).SetValue(avatars, Kit.Add<Image>(n, panel));
@@ -363,7 +367,7 @@ public static class MenuScene
 		Kit.Btn("HelpNext", page, tutorial.TutorialUp);
 		Kit.Btn("HelpPrevious", page, tutorial.TutorialDown);
 		Kit.Btn("HelpClose", page, () => page.SetActive(false));
-		Kit.Btn("TutorialClose", tutorial.gameObject, () => tutorial.gameObject.SetActive(false));
+		Kit.Btn("TutorialClose", tutorial.gameObject, () => tutorial.gameObject.SetActive(false)).gameObject.AddComponent<BackButtonInvokerAndroid>().pushOnEnable = true;
 		labels["TutorialLabel"] = Kit.Label("TutorialLabel", Kit.Btn("TutorialButton", menu.main, () => tutorial.gameObject.SetActive(true), tutorial.TutorialOpenList).gameObject);
 	}
 }

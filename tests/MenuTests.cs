@@ -41,10 +41,13 @@ public class MenuTests : GameTest
 	public void ProfilesLogInDeleteAndResetWithTheLast()
 	{
 		NewProfile("Ann");
+		Launch();
 		Host.Do("click ProfileButton");
 		Host.Do("click NewProfileButton");
 		Host.Do("type NickName Bob");
 		Host.Do("click NewProfileAccept");
+		Assert.Contains("buttonProfile: Bob", Screen());
+		Assert.Contains("Bob", File.ReadAllText(Path.Combine(SaveDir, "users.xml")));
 		UserAccountManager.loggedUserA.currentLanguage = LanguageSwitcher.TextLanguage.POLISH;
 		Host.Do("click ProfileButton");
 		Assert.Contains("toggles: Ann Bob(on)", Screen());
@@ -74,6 +77,7 @@ public class MenuTests : GameTest
 	{
 		NewProfile("Ann");
 		Host.Do("click CustomizeButton");
+		Assert.Equal(new[] { "Accept" }, new[] { "Accept", "GoPremium", "Locked" }.Where(b => Screen().Contains(" " + b)));
 		Host.Do("click ColorDown");
 		Assert.Contains("avatarColorName: Purple", Screen());
 		Assert.Contains("HowToUnlock: answer 10 cards of this color", Screen());
@@ -155,13 +159,22 @@ public class MenuTests : GameTest
 	public void EscapeClosesTheScreenOnTop()
 	{
 		NewProfile("Ann");
-		foreach (string open in new[] { "Options", "ProfileButton" })
+		foreach (string[] open in new[] { new[] { "Options", "SettingsBack" }, new[] { "ProfileButton", "ProfilesBack" }, new[] { "Play", "PlayBack" },
+			new[] { "CustomizeButton", "CustomizeCancel" }, new[] { "TutorialButton", "TutorialClose" }, new[] { "Credits", "CreditsClose" }, new[] { "Statistics", "PremiumClose" } })
 		{
-			Host.Do("click " + open);
-			Assert.DoesNotContain("PlayLabel", Screen());
+			Host.Do("click " + open[0]);
+			Assert.Contains(open[1], Screen());
 			Host.Do("key Escape");
+			Assert.DoesNotContain(open[1], Screen());
 			Assert.Contains("PlayLabel", Screen());
 		}
+		Host.Do("click ProfileButton");
+		Host.Do("click NewProfileButton");
+		Host.Do("key Escape");
+		Assert.DoesNotContain("NewProfileAccept", Screen());
+		Assert.Contains("ProfilesBack", Screen());
+		Host.Do("key Escape");
+		Assert.Contains("PlayLabel", Screen());
 		PlayerManager.instance.setToPremium();
 		Host.Do("click Statistics");
 		Host.Do("key Escape");
