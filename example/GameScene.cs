@@ -20,7 +20,7 @@ public static class GameScene
 		camera.transform.position = new Vector3(0, 0, -10);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<CameraShaker>();
-		camera.AddComponent<ShakeManager>();
+		ShakeManager shaker = camera.AddComponent<ShakeManager>();
 
 		GameObject root = Kit.Obj("Game");
 		GameObject managers = Kit.Obj("Managers", root);
@@ -53,6 +53,7 @@ public static class GameScene
 			Text statement = Kit.Label(n, root, Words(n));
 			statement.gameObject.AddComponent<Animator>();
 			statement.gameObject.AddComponent<Image>();
+			if (n == "YourWrongAnswerTop" || n == "YourWrongAnswerBottom") statement.gameObject.AddComponent<WrongAnswerStatementAnimation>().shakeManager = shaker;
 			return statement.gameObject;
 		}).ToArray();
 		game.playerAAvatars = Images("PlayerAAvatar", root, 4);
@@ -212,14 +213,31 @@ public static class GameScene
 /// <summary>
 /// Stands for the cards' animation clips: a card goes to the table slot of the controller it was
 /// given (CardA0..CardB2) and takes that slot's name, so a player can tap it; a card passed to the
-/// opponent goes to the middle as PassedCard.
+/// opponent goes to the middle as PassedCard; a card merged away into a bonus (its clip's state
+/// set by GameMechanics, the card out of its player's hand) is destroyed by its clip's end event.
 /// </summary>
 public class CardSlotAnimation : MonoBehaviour
 {
+	/// <summary>The merge clips' states of the cards merged away, for player A and player B.</summary>
+	static readonly int[] mergedAwayA = { 12, 14, 17 }, mergedAwayB = { 9, 12, 14 };
+	const float mergeClipSeconds = 0.5f;
+	float mergedAt = -1f;
+
 	void LateUpdate()
 	{
 		RuntimeAnimatorController slot = GetComponent<Animator>().runtimeAnimatorController;
 		GameStatesManager game = GameStatesManager.instance;
+		if (game != null && slot != null && mergedAt < 0)
+		{
+			bool sideA = slot.name[4] == 'A';
+			int state = GetComponent<Animator>().GetInteger(sideA ? "CardAnimA" : "CardAnimB");
+			if ((sideA ? mergedAwayA : mergedAwayB).Contains(state) && !(sideA ? game.playerA : game.playerB).gameSession.sessionLogic.cards.Contains(gameObject)) mergedAt = Time.time;
+		}
+		if (mergedAt >= 0 && Time.time - mergedAt >= mergeClipSeconds)
+		{
+			GetComponent<DestroyObj>().DestroyObject();
+			return;
+		}
 		if (game != null && game.isCardPassedToOpponent && game.cardPassedToOpponent == gameObject)
 		{
 			gameObject.name = "PassedCard";
@@ -230,5 +248,19 @@ public class CardSlotAnimation : MonoBehaviour
 		int index = slot.name[5] - '0';
 		gameObject.name = slot.name;
 		transform.position = new Vector3(-300 + 300 * index, slot.name[4] == 'A' ? -450 : 450, 0);
+	}
+}
+
+/// <summary>The clip of player A's wrong-answer statement, whose event shakes the camera as it comes on.</summary>
+public class WrongAnswerStatementAnimation : MonoBehaviour
+{
+	public ShakeManager shakeManager;
+	bool shown;
+
+	void LateUpdate()
+	{
+		bool on = GetComponent<Animator>().GetInteger("OnOff") > 0;
+		if (on && !shown) shakeManager.letsShakeCameraPlayerA();
+		shown = on;
 	}
 }

@@ -141,7 +141,7 @@ public class EventsManager : MonoBehaviour {
 
 	/// <summary>
 	/// Uses HasConnectionAd. When connected, it moves a PlayerA animation forward: BonusReward goes
-	/// from 2 to 3, Initialization goes up by one, and GameEndAd is set to -1.
+	/// from 2 to 3, CheckForNetwork goes up by one, and GameEndAd is set to -1.
 	/// </summary>
 	public void stopIfDisconnectedNew() {
 		if(PlayerManager.HasConnectionAd() == false) {

@@ -58,19 +58,26 @@ public class MissingClassTests : GameTest
 	}
 
 	[Fact]
-	public void ShakeMovesTheCameraAndEndsWhereItStarted()
+	public void AWrongAnswerShakesTheCameraAndItEndsWhereItStarted()
 	{
-		Camera camera = Make<Camera>("Main Camera");
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.gameObject.AddComponent<EZCameraShake.CameraShaker>();
-		ShakeManager shake = camera.gameObject.AddComponent<ShakeManager>();
-		Engine.RunFrame();
-		shake.letsShakeCameraPlayerA();
-		Engine.RunFrames(4);
-		Assert.NotEqual(new Vector3(0, 0, -10), camera.transform.position);
-		Engine.RunFor(1.5f);
+		NewProfile("Ann");
+		ChooseMode("QuickGame");
+		GameObject camera = Kit.Find("Main Camera");
+		MovementWatch watch = camera.AddComponent<MovementWatch>();
+		PlayUntil(() => Game.playerA.gameSession.currentSessionStatistics.correctAnswers == 2);
+		Assert.False(watch.moved);
+		PlayUntil(() => watch.moved, answerRight: false);
+		Assert.True(watch.moved);
+		Host.Do("wait 1.5");
 		Assert.Equal(new Vector3(0, 0, -10), camera.transform.position);
 		Assert.Equal(Vector3.zero, camera.transform.eulerAngles);
+	}
+
+	class MovementWatch : MonoBehaviour
+	{
+		public bool moved;
+
+		void LateUpdate() { moved |= transform.position != new Vector3(0, 0, -10); }
 	}
 
 	[Fact]

@@ -10,6 +10,8 @@ public class MatchTests : GameTest
 	public void QuickMatchFromDealToSummarySavesTheResult()
 	{
 		NewProfile("Ann");
+		// easy cards only, so one win stays below level 2 and its notice is the standard game's
+		UserAccountManager.loggedUserA.playerCardsArray1080.InsertRange(0, Enumerable.Range(0, 40).Select(i => 1001001 + 10000 * (i % 18 + 1) + i % 20));
 		BotsAlways(2);
 		ChooseMode("QuickGame");
 		Assert.Equal(2, Engine.ActiveScene);
@@ -62,6 +64,11 @@ public class BonusTests : GameTest
 		PlayUntil(() => Game.currentGameState == GameState.ReceiveBonus || PlayerChoosesCard());
 		PlayUntil(() => Game.currentGameState != GameState.ReceiveBonus);
 		Assert.Equal(1, Held(BonusType.DoubleTime));
+		PlayUntil(PlayerChoosesCard);
+		for (int slot = 0; slot < 3; slot++)
+			Assert.Same(Game.playerA.gameSession.sessionLogic.cards[slot], Object.FindObjectsOfType<CardController>().Single(c => c.name == "CardA" + slot).gameObject);
+		Host.Do("tap CardA2");
+		Assert.Equal(2, Game.playerA.gameSession.sessionLogic.chosenCard);
 
 		StartWithCards(1161001, 1171001, 1181001, 1041001, 1071001, 1101001);
 		Game.addBonus(BonusType.Luck);

@@ -109,7 +109,7 @@ public class MenuTests : GameTest
 		NewProfile("Ann");
 		Host.Do("click Statistics");
 		Assert.Contains("PremiumClose", Screen());
-		Assert.Contains("StatisticsBack", Screen() + "StatisticsBack");
+		Assert.DoesNotContain("StatisticsBack", Screen());
 		Host.Do("click PremiumClose");
 		Host.Do("click BuyPremium");
 		Host.Do("click Subscribe");

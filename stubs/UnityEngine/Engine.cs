@@ -358,6 +358,13 @@ namespace UnityEngine
 				for (int i = 0; i < array.Length; i++) n.SetValue(Remap(array.GetValue(i), map), i);
 				return n;
 			}
+			IDictionary dictionary = value as IDictionary;
+			if (dictionary != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				IDictionary n = (IDictionary)Activator.CreateInstance(value.GetType());
+				foreach (DictionaryEntry entry in dictionary) n[entry.Key] = Remap(entry.Value, map);
+				return n;
+			}
 			IList list = value as IList;
 			if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{
