@@ -115,7 +115,8 @@ public static class GameScene
 		config.eventsManager = events;
 		events.volumeSlider = Kit.Add<Slider>("PauseEffectsVolume", game.overlayMenu);
 		events.volumeSliderSpeech = Kit.Add<Slider>("PauseSpeechVolume", game.overlayMenu);
-		foreach (Slider s in new[] { events.volumeSlider, events.volumeSliderSpeech }) { s.minValue = -30f; s.maxValue = 0f; }
+		// the inspector's starting value, unlike the saved volumes (0 at first, -80 muted), so loadVolume's setting calls back
+		foreach (Slider s in new[] { events.volumeSlider, events.volumeSliderSpeech }) { s.minValue = -30f; s.maxValue = 0f; s.value = -15.5f; }
 		events.volumeSlider.onValueChanged.AddPersistentListener(v => events.onVolumeChanged());
 		events.volumeSliderSpeech.onValueChanged.AddPersistentListener(v => events.onVolumeChangedSpeech());
 		Kit.Btn("Resume", game.overlayMenu, events.unpauseGame, () => game.overlayMenu.GetComponent<Animator>().SetTrigger("OptionsOff"));

@@ -61,12 +61,18 @@ public static class Host
 		{
 			case "click":
 				Button button = target.GetComponent<Button>();
+				Toggle toggle = target.GetComponent<Toggle>();
 				if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
-				else if (target.GetComponent<Toggle>() != null && target.GetComponent<Toggle>().interactable) target.GetComponent<Toggle>().isOn = true;
+				else if (toggle != null && toggle.interactable) toggle.isOn = toggle.group != null || !toggle.isOn;
 				else return words[1] + " does not react";
 				break;
 			case "type":
-				target.GetComponent<InputField>().text = words.Length > 2 ? words[2] : "";
+				InputField field = target.GetComponent<InputField>();
+				Slider slider = target.GetComponent<Slider>();
+				float value;
+				if (field != null) field.text = words.Length > 2 ? words[2] : "";
+				else if (slider != null && slider.interactable && words.Length > 2 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) slider.value = value;
+				else return words[1] + " does not react";
 				break;
 			case "tap":
 				Input.MouseDown(target);

@@ -83,8 +83,7 @@ public class CheatModeTests : GameTest
 		Host.Do("click Options");
 		Host.Do("click ShowFPS");
 		Assert.Matches("FpsText: 20\\b", Screen());
-		Kit.Find("ShowFPS").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
-		Host.Do("wait 0.5");
+		Host.Do("click ShowFPS");
 		Assert.DoesNotContain("FpsText", Screen());
 	}
 

@@ -32,15 +32,26 @@ public class MissingClassTests : GameTest
 		NewProfile("Sam");
 		Host.Do("click Options");
 		Host.Do("click Polish");
-		Kit.Find("EffectsVolume").GetComponent<Slider>().value = -12f;
-		Kit.Find("SpeechVolume").GetComponent<Slider>().value = -30f;
+		Host.Do("type EffectsVolume -12");
+		Host.Do("type SpeechVolume -30");
 		Assert.Contains("LanguageLabel: Język", Screen());
+		Host.Do("click SettingsBack");
+		Host.Do("click ProfileButton");
+		Host.Do("click NewProfileButton");
+		Host.Do("type NickName Bob");
+		Host.Do("click NewProfileAccept");
+		Host.Do("click Options");
+		Host.Do("type EffectsVolume -5");
+		Host.Do("click SettingsBack");
+		Host.Do("click ProfileButton");
+		Host.Do("click Sam");
+		Host.Do("click Login");
 		Launch();
 		Assert.Equal(LanguageSwitcher.TextLanguage.POLISH, UserAccountManager.loggedUserA.currentLanguage);
-		Assert.Equal(-12f, UserAccountManager.loggedUserA.volume);
-		Assert.Equal(-80f, UserAccountManager.loggedUserA.volumeSpeech);
+		Assert.Equal(new[] { -12f, -80f, -5f, 0f }, PlayerManager.instance.userAccountManager.realLocalUsers.SelectMany(u => new[] { u.volume, u.volumeSpeech }));
 		Host.Do("click Options");
 		Assert.Equal(-12f, Kit.Find("EffectsVolume").GetComponent<Slider>().value);
+		Assert.Equal(-30f, Kit.Find("SpeechVolume").GetComponent<Slider>().value);
 		Assert.Contains("Polish(on)", Screen());
 	}
 

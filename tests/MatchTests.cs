@@ -241,8 +241,7 @@ public class ModeTests : GameTest
 		Host.Do("key Escape");
 		Assert.False(Game.gameObject.activeSelf);
 		Assert.Contains("Resume", Screen());
-		Kit.Find("PauseEffectsVolume").GetComponent<UnityEngine.UI.Slider>().value = -10f;
-		Kit.Find("PauseEffectsVolume").GetComponent<UnityEngine.UI.Slider>().value = -20f;
+		Host.Do("type PauseEffectsVolume -20");
 		Host.Do("click Resume");
 		Assert.True(Game.gameObject.activeSelf);
 		Assert.Equal(-20f, new UserAccountManager().Tap(m => m.LoadRealLocalUserProfiles()).realLocalUsers.Single().volume);
