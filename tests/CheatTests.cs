@@ -15,15 +15,18 @@ public class CheatAndTrainingTests : GameTest
 		int scheduled = training.simulations.Count;
 		Assert.True(scheduled > 50);
 		Assert.Equal(PlayerType.AUTOMATIC_LOCAL, UserAccountManager.loggedUserA.playerType);
+		// the quick game's pick of the first opponent (by xp) must not be the scheduled bot itself
+		UserAccountManager.loggedUserA.gameSession.overallStatistics.xpPoints = 1000000;
 		ChooseMode("QuickGame");
 		UserAccount a = UserAccountManager.loggedUserA, b = UserAccountManager.loggedUserB;
+		UserAccount nextA = PlayerManager.instance.userAccountManager.fakeLocalUsers[training.simulations[0].userA];
 		for (int i = 0; i < 600 && training.simulations.Count == scheduled; i++) Host.Do("wait 1");
 		Assert.Equal(scheduled - 1, training.simulations.Count);
 		Assert.Equal(2, Engine.ActiveScene);
 		UserAccount[] played = new[] { a, b }.Distinct().ToArray();
 		Assert.Equal(2, played.Sum(u => u.gameSession.overallStatistics.gamesPlayed));
 		Assert.Equal(2, played.Sum(u => u.gameSession.overallStatistics.analisysTable.Sum(row => row.sessionCount)));
-		Assert.NotSame(a, UserAccountManager.loggedUserA);
+		Assert.Same(nextA, UserAccountManager.loggedUserA);
 
 		training.simulations.Clear();
 		for (int i = 0; i < 600 && Engine.ActiveScene == 2; i++) Host.Do("wait 1");
