@@ -631,22 +631,22 @@ public class AvatarManager : MonoBehaviour {
               // one is also free. currentSecond still holds 0 if AVATAR_BG has not been evaluated
               // yet in this pass.
               if (currentSecond == 0) {
-                CustomizeController.instance.locked[0].gameObject.SetActive(
+                CustomizeController.instance?.locked[0].gameObject.SetActive(
                     false);
-                CustomizeController.instance.premium[0].gameObject.SetActive(
+                CustomizeController.instance?.premium[0].gameObject.SetActive(
                     false);
               }
               break;
             case 1:
-              CustomizeController.instance.locked[0].gameObject.SetActive(
+              CustomizeController.instance?.locked[0].gameObject.SetActive(
                   true);
-              CustomizeController.instance.premium[0].gameObject.SetActive(
+              CustomizeController.instance?.premium[0].gameObject.SetActive(
                   false);
               break;
             case 2:
-              CustomizeController.instance.locked[0].gameObject.SetActive(
+              CustomizeController.instance?.locked[0].gameObject.SetActive(
                   false);
-              CustomizeController.instance.premium[0].gameObject.SetActive(
+              CustomizeController.instance?.premium[0].gameObject.SetActive(
                   true);
               break;
             default:
@@ -661,22 +661,22 @@ public class AvatarManager : MonoBehaviour {
               // The mirror of the AVATAR case. currentFirst is 0 until AVATAR has been evaluated
               // in this pass.
               if (currentFirst == 0) {
-                CustomizeController.instance.locked[0].gameObject.SetActive(
+                CustomizeController.instance?.locked[0].gameObject.SetActive(
                     false);
-                CustomizeController.instance.premium[0].gameObject.SetActive(
+                CustomizeController.instance?.premium[0].gameObject.SetActive(
                     false);
               }
               break;
             case 1:
-              CustomizeController.instance.locked[0].gameObject.SetActive(
+              CustomizeController.instance?.locked[0].gameObject.SetActive(
                   true);
-              CustomizeController.instance.premium[0].gameObject.SetActive(
+              CustomizeController.instance?.premium[0].gameObject.SetActive(
                   false);
               break;
             case 2:
-              CustomizeController.instance.locked[0].gameObject.SetActive(
+              CustomizeController.instance?.locked[0].gameObject.SetActive(
                   false);
-              CustomizeController.instance.premium[0].gameObject.SetActive(
+              CustomizeController.instance?.premium[0].gameObject.SetActive(
                   true);
               break;
             default:
@@ -691,20 +691,20 @@ public class AvatarManager : MonoBehaviour {
           front = isCardReverseFree();
           switch (front) {
             case 0:
-              CustomizeController.instance.locked[1].gameObject.SetActive(
+              CustomizeController.instance?.locked[1].gameObject.SetActive(
                   false);
-              CustomizeController.instance.premium[1].gameObject.SetActive(
+              CustomizeController.instance?.premium[1].gameObject.SetActive(
                   false);
               break;
             case 1:
-              CustomizeController.instance.locked[1].gameObject.SetActive(true);
-              CustomizeController.instance.premium[1].gameObject.SetActive(
+              CustomizeController.instance?.locked[1].gameObject.SetActive(true);
+              CustomizeController.instance?.premium[1].gameObject.SetActive(
                   false);
               break;
             case 2:
-              CustomizeController.instance.locked[1].gameObject.SetActive(
+              CustomizeController.instance?.locked[1].gameObject.SetActive(
                   false);
-              CustomizeController.instance.premium[1].gameObject.SetActive(
+              CustomizeController.instance?.premium[1].gameObject.SetActive(
                   true);
               break;
           }

@@ -536,7 +536,8 @@ public class GameMechanics : MonoBehaviour
             }
         }
 
-        // Each null check runs after earlier removals, so it tests the list as already shifted.
+        // Each null check runs after earlier removals, so it tests the list as already shifted; after
+        // a removal slot 2 may be gone, and the refill below makes up the hand.
         if (players[player].gameSession.sessionLogic.cards[0] == null)
         {
             players[player].gameSession.sessionLogic.cards.RemoveAt(0);
@@ -547,7 +548,7 @@ public class GameMechanics : MonoBehaviour
             players[player].gameSession.sessionLogic.cards.RemoveAt(1);
         }
 
-        if (players[player].gameSession.sessionLogic.cards[2] == null)
+        if (players[player].gameSession.sessionLogic.cards.Count > 2 && players[player].gameSession.sessionLogic.cards[2] == null)
         {
             players[player].gameSession.sessionLogic.cards.RemoveAt(2);
         }

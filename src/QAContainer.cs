@@ -236,15 +236,15 @@ public class QAContainer {
 
 	public static void Shuffle<T>(IList<T> list) 
 	{
-		RNGCryptoServiceProvider provider = new RNGCryptoServiceProvider();
+		using RNGCryptoServiceProvider provider = new RNGCryptoServiceProvider();
 
 		int n = list.Count;
 		while (n > 1) 
 		{
-			byte[] box = new byte[1];
+			byte[] box = new byte[4];
 			do provider.GetBytes(box);
-			while (!(box[0] < n * (255 / n)));
-			int k = (box[0] % n);
+			while (!(BitConverter.ToUInt32(box, 0) < n * (uint.MaxValue / n)));
+			int k = (int)(BitConverter.ToUInt32(box, 0) % n);
 			n--;
 			T value = list[k];
 			list[k] = list[n];

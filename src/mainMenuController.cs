@@ -490,9 +490,9 @@ public class MainMenuController : MonoBehaviour
 
     public void showNewProfileView()
     {
-        // The animation lock only applies when profiles already exist. With none, the creation
-        // view always opens, so a first run cannot get stuck.
-        if (PlayerManager.instance != null && PlayerManager.instance.userAccountManager.realLocalUsers != null && PlayerManager.instance.userAccountManager.realLocalUsers.Count > 0 && delayTimer >= 0.0f)
+        // The animation lock only applies when profiles already exist and the menu is set up. With
+        // none, or from Initialize, the creation view always opens, so a start cannot get stuck.
+        if (PlayerManager.instance != null && PlayerManager.instance.userAccountManager.realLocalUsers != null && PlayerManager.instance.userAccountManager.realLocalUsers.Count > 0 && delayTimer >= 0.0f && initializedMenu)
         {
             return;
         }

@@ -78,6 +78,11 @@ public class AccountTests : EngineTest
 		user.playerCardsArray1080.Clear();
 		user.getNewQuestionCodeAt(0);
 		Assert.Equal(1079, user.playerCardsArray1080.Count);
+		List<int> many = Enumerable.Range(0, 300).ToList();
+		System.Threading.Thread shuffle = new System.Threading.Thread(() => QAContainer.Shuffle(many)) { IsBackground = true };
+		shuffle.Start();
+		Assert.True(shuffle.Join(10000));
+		Assert.Equal(Enumerable.Range(0, 300), many.OrderBy(x => x));
 	}
 
 	[Fact]

@@ -69,6 +69,10 @@ public class BonusTests : GameTest
 			Assert.Same(Game.playerA.gameSession.sessionLogic.cards[slot], Object.FindObjectsOfType<CardController>().Single(c => c.name == "CardA" + slot).gameObject);
 		Host.Do("tap CardA2");
 		Assert.Equal(2, Game.playerA.gameSession.sessionLogic.chosenCard);
+		Object.Destroy(Game.playerA.gameSession.sessionLogic.cards[0]);
+		Host.Do("wait 0.05");
+		GameMechanics.findBonuses(PlayerSide.PlayerA, Game.players);
+		Assert.Equal(3, Game.playerA.gameSession.sessionLogic.cards.Count(card => card != null));
 
 		StartWithCards(1161001, 1171001, 1181001, 1041001, 1071001, 1101001);
 		Game.addBonus(BonusType.Luck);

@@ -85,6 +85,12 @@ public class MenuTests : GameTest
 		Host.Do("click CardBackUp");
 		Assert.Contains("HowToUnlock: LEVEL 5 needed", Screen());
 		Host.Do("click CardBackDown");
+		CustomizeController customize = CustomizeController.instance;
+		CustomizeController.instance = null;
+		Host.Do("click CardBackUp");
+		Assert.Contains(" Locked", Screen());
+		CustomizeController.instance = customize;
+		Host.Do("click CardBackDown");
 		for (int i = 0; i < 4; i++) Host.Do("click AvatarUp");
 		Assert.Contains("GoPremium", Screen());
 		for (int i = 0; i < 4; i++) Host.Do("click AvatarDown");

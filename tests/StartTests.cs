@@ -29,6 +29,11 @@ public class StartTests : EngineTest
 		Assert.Contains("buttonProfile: Ann", Screen());
 		Assert.Contains("PlayLabel: Graj", Screen());
 		Assert.Empty(Engine.Exceptions);
+
+		UserAccountManager.loggedUserA.logged = false;
+		PlayerManager.instance.userAccountManager.SaveRealLocalUserProfiles();
+		Launch();
+		Assert.Contains("NewProfileAccept", Screen());
 	}
 
 	[Fact]
