@@ -15,6 +15,8 @@ public class FpsCount : MonoBehaviour {
 	/// The text refreshes at the fixed timestep rate, not once per rendered frame.
 	/// </summary>
 	void FixedUpdate () {
+		// No frame has been timed yet before the first Update.
+		if (deltaTime == 0) return;
 		if (PlayerManager.instance != null)
 		{
 			if(PlayerManager.instance.showFPS)

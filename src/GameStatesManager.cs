@@ -359,7 +359,8 @@ public class GameStatesManager : MonoBehaviour {
 		
     	string adUnitId = "INTERSTITIAL_AD_UNIT_ID";
 
-        // Initialize an InterstitialAd.
+        // Initialize an InterstitialAd, releasing the one from the previous match.
+        if (interstitial != null) interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
 
         // Called when an ad request has successfully loaded.
@@ -648,7 +649,7 @@ public class GameStatesManager : MonoBehaviour {
 				}
 				if (playerB.gameSession.overallStatistics.analisysTable[j].answerEffectivity.Count < 9)
 				{
-					playerB.gameSession.overallStatistics.analisysTable[j].answerEffectivity.Add(9);
+					playerB.gameSession.overallStatistics.analisysTable[j].answerEffectivity.Add(0);
 				}
 			}
 		}
@@ -1064,7 +1065,7 @@ public class GameStatesManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Toggles the cheat display of the right answer on the card in play: the passed card if one
-	/// was passed, otherwise the current player's chosen card. It does nothing useful when
+	/// was passed, otherwise the current player's chosen card. It only flips the flag when
 	/// chosenCard is out of range.
 	/// </summary>
 	public void showCardTrueAnswer ()
@@ -1082,7 +1083,8 @@ public class GameStatesManager : MonoBehaviour {
 			cardPlayer1 = players[whosTurn].gameSession.sessionLogic.cards[players[whosTurn].gameSession.sessionLogic.chosenCard];
 		}
 		
-		cardPlayer1.GetComponent<CardController>().enableDisableShowingTrueAnswer();
+		if (cardPlayer1 != null)
+			cardPlayer1.GetComponent<CardController>().enableDisableShowingTrueAnswer();
 	}
 	
 	/// <summary>

@@ -528,19 +528,18 @@ public class GameSummaryController : MonoBehaviour
                         }
 
                         float xpSliderValue = (int.Parse(xpPoints.text) % 5000) / 5000f;
-                        // Strictly greater, so reaching exactly the threshold does not trigger a
-                        // level-up. Only one level is gained per frame, but repeated frames catch
-                        // up if the XP spans several levels.
-                        if (int.Parse(xpPoints.text) > pNextLevelXpPoints)
+                        // Reaching the threshold exactly is a level-up, as in the level formula. Only
+                        // one level is gained per frame, but repeated frames catch up if the XP
+                        // spans several levels.
+                        if (int.Parse(xpPoints.text) >= pNextLevelXpPoints)
                         {
                             soundManager.playSound("level_up");
                             pNextLevelXpPoints = pNextLevelXpPoints + 5000;
                             nextLevelXpPoints.text = "" + pNextLevelXpPoints;
                             currentXpLevel.text = "" + (1 + int.Parse(currentXpLevel.text));
 
-                            // Title rebuilt from the account's stored values. Unlike setValues,
-                            // the prefix is not translated here, and genius titles have their
-                            // stored prefix cleared.
+                            // Title rebuilt from the account's stored values and translated as in
+                            // setValues; genius titles have their stored prefix cleared.
                             if (UserAccountManager.loggedUserA.gameSession.overallStatistics.title == "genius" || UserAccountManager.loggedUserA.gameSession.overallStatistics.title == "geniusz")
                             {
                                 UserAccountManager.loggedUserA.gameSession.overallStatistics.titleprefix = "";
@@ -549,9 +548,9 @@ public class GameSummaryController : MonoBehaviour
                             title.text = "";
                             if (UserAccountManager.loggedUserA.gameSession.overallStatistics.titleprefix.Length != 0)
                             {
-                                title.text += "" + UserAccountManager.loggedUserA.gameSession.overallStatistics.titleprefix + " ";
+                                title.text += "" + LanguageSwitcher.instance.translationDictionary[UserAccountManager.loggedUserA.gameSession.overallStatistics.titleprefix].getTranslation(LanguageSwitcher.currentLang) + " ";
                             }
-                            title.text += UserAccountManager.loggedUserA.gameSession.overallStatistics.title;
+                            title.text += LanguageSwitcher.instance.translationDictionary[UserAccountManager.loggedUserA.gameSession.overallStatistics.title].getTranslation(LanguageSwitcher.currentLang);
 
                             xpSlider.gameObject.GetComponent<Animator>().SetTrigger("LevelUp");
                             // Levels that unlock content, keyed to the newly shown level number.

@@ -374,8 +374,9 @@ public class RankingGameScreenController : MonoBehaviour {
                 }
             }
 
-            // Rank 1 never gets the accept button, because showSummary replaces this screen.
-            if (UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.rank != 1)
+            // Rank 1 never gets the accept button, because showSummary replaces this screen. A
+            // promotion shows it later, from switchToNextLeague.
+            if (UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.rank != 1 && !goToNextLeague)
             {
                 StartCoroutine(showAcceptButton(buttonSlideTime));
             }

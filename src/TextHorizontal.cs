@@ -57,9 +57,9 @@ public class TextHorizontal : MonoBehaviour {
 
     public void onTouchHold(BonusType type)
     {
-        // A different item restarts the scroll from the right edge. Holding the same item keeps
-        // the current position.
-        if (lastBonusType != type)
+        // A different item, or a caption already past the left edge, restarts the scroll from the
+        // right edge. Otherwise holding the same item keeps the current position.
+        if (lastBonusType != type || horizontalText.rectTransform.anchoredPosition.x < endXValue)
         {
             horizontalText.rectTransform.anchoredPosition = new Vector3(startXValue, 880f, 0);
         }
@@ -76,7 +76,7 @@ public class TextHorizontal : MonoBehaviour {
 
     public void onTouchHold(int type)
     {
-        if (lastDifficulty != type)
+        if (lastDifficulty != type || horizontalText.rectTransform.anchoredPosition.x < endXValue)
         {
             horizontalText.rectTransform.anchoredPosition = new Vector3(startXValue, 880f, 0);
         }

@@ -27,11 +27,11 @@ public class UserTrainingSimulation {
             {
                 staticSessionCounter[a]++;
                 // A negative b encodes a difficulty: -1 becomes slot 50 easy, -2 becomes 51
-                // medium, and any other negative counts as hard. Only the local copy changes;
+                // medium, and any other negative counts as hard in 52. Only the local copy changes;
                 // userB keeps the negative value.
                 if (b < 0)
                 {
-                    b = ((b + 1) * -1) + 50;
+                    b = Math.Min(((b + 1) * -1) + 50, 52);
                     if (b == 50)
                     {
                         staticDifficultyCounter[a].easy += 1;

@@ -231,7 +231,7 @@ public class ModeTests : GameTest
 		Assert.Equal(1, Engine.ActiveScene);
 		Assert.Equal(6, UserAccountManager.loggedUserA.gameSession.rankingGameStatistics.rank);
 		Assert.Equal(2, Kit.Find("Rung5").GetComponent<Animator>().GetInteger("RankState"));
-		Host.Do("wait 2");
+		Host.Do("wait 3");
 		Assert.Contains("League: league 1", Screen());
 		Assert.Contains("RankingPlay", Screen());
 	}

@@ -48,6 +48,7 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request) { }
 		public bool IsLoaded() { return false; }
 		public void Show() { }
+		public void Destroy() { }
 	}
 
 	public class RewardBasedVideoAd
