@@ -3951,8 +3951,9 @@ public class GameStatesManager : MonoBehaviour {
 	/// clears the prefix.
 	/// </summary>
 	public static void setNewTitle(UserAccount pPlayer) {
-		// For example, 20 stars over 10 games gives 20 / 30 ≈ 0.67, which is "good".
-		float proportion = (float)pPlayer.gameSession.overallStatistics.totalStars / (float)(pPlayer.gameSession.overallStatistics.gamesPlayed * 3);
+		// For example, 20 stars over 10 games gives 20 / 30 ≈ 0.67, which is "good". With no games
+		// yet the share is 0.
+		float proportion = (float)pPlayer.gameSession.overallStatistics.totalStars / (float)Mathf.Max(1, pPlayer.gameSession.overallStatistics.gamesPlayed * 3);
 		if (proportion <= (1.0f / 2.0f)) {
 			pPlayer.gameSession.overallStatistics.titleprefix = LanguageSwitcher.instance.translationDictionary["average"].getTranslation(LanguageSwitcher.currentLang);
 		} else if (proportion <= (3.0f / 4.0f)) {

@@ -112,5 +112,7 @@ public class MissingClassTests : GameTest
 		List<UserAccount> byRank = bots.OrderBy(b => b.gameSession.rankingGameStatistics.rank).ToList();
 		for (int i = 1; i < 50; i++) Assert.True(byRank[i - 1].gameSession.overallStatistics.xpPoints > byRank[i].gameSession.overallStatistics.xpPoints);
 		Assert.Equal(new[] { 16, 17, 17 }, new[] { "easy", "medium", "hard" }.Select(d => bots.Count(b => b.bot.difficulty == d)));
+		string average = LanguageSwitcher.instance.translationDictionary["average"].getTranslation(LanguageSwitcher.currentLang);
+		Assert.All(bots.Where(b => b.gameSession.overallStatistics.gamesPlayed == 0), b => Assert.Equal(average, b.gameSession.overallStatistics.titleprefix));
 	}
 }
